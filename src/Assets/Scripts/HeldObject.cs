@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class HeldObject : MonoBehaviour {
+    public Transform owner = null;
+}

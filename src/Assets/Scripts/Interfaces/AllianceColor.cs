@@ -1,0 +1,6 @@
+    public enum AllianceColor
+    {
+        None,
+        Red,
+        Blue
+    }

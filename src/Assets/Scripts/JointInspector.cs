@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class JointInspector : MonoBehaviour
+{
+  public float torque;
+  public float targetSpeed;
+  public float position;
+  public float velocity;
+  public bool isMoving;
+
+  public JointInspector()
+  {
+    this.hideFlags = HideFlags.NotEditable;
+  }
+}

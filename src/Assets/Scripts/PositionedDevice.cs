@@ -1,0 +1,4 @@
+public abstract class PositionedDevice : RobotDevice
+{
+  public abstract float Position { get; set; }
+}

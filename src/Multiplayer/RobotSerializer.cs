@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class RobotSerializer : GameObjectSerializer {
+	
+	private void Awake() {
+		gameObject.AddComponent<TransformSerializer>();
+	}
+}

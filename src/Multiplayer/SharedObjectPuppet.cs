@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SharedObjectPuppet : GameObjectPuppet {
+
+	private void Awake() {
+		gameObject.AddComponent<TransformPuppet>();
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface Filter
+{
+    void push(double datum);
+    double get();
+    void reset(double init);
+}
