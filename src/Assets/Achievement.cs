@@ -13,11 +13,11 @@ public class Achievement {
 	}
 
 	[XmlAttribute]
-	public readonly string slug;
-	public readonly string name;
-	public readonly string description;
+	public string slug;
+	public string name;
+	public string description;
 	public bool passed;
-	public readonly IImage icon;
+	public IImage icon;
 	[XmlArrayItem("achievement")]
 	public List<AchievementRef> meta;
 

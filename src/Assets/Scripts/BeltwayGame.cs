@@ -3,9 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Vexe.Runtime.Types;
 
-using PDFjet;
 
 public class BeltwayGame : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
-using Function;
 using System;
 
 // MonoBehaviour compatible extensions to .NET LINQ

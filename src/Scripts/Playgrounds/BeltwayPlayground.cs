@@ -37,7 +37,7 @@ public class BeltwayPlayground : RobotCollisionBehaviour
 
     public void OnMessageRecieved(MessagePacket Packet)
     {
-        if (Packet.Type == MessengerEventType.Belt_Power_On)
+        if (Packet.Type == MessengerEventType.Belt_On)
         {
             tempSpeed = ((float)Packet.Content);
             beltOn = true;

@@ -358,7 +358,7 @@ public abstract class IImage
 public class ResourceImage : IImage
 {
 	[XmlAttribute]
-	public readonly string src;
+	public string src;
 
 	public ResourceImage()
 	{
@@ -393,7 +393,7 @@ public class ResourceImage : IImage
 public class AssetImage : IImage
 {
 	[XmlAttribute]
-	public readonly string src;
+	public string src;
 
 	public AssetImage()
 	{
@@ -429,7 +429,7 @@ public class AssetImage : IImage
 public class PlatformRef
 {
     [XmlAttribute]
-    public readonly TPlatformType id;
+    public TPlatformType id;
 
     [Obsolete("This constructor should only be used by XML serialization", true)]
     public PlatformRef()
@@ -457,7 +457,7 @@ public class PlatformRef
 public class AchievementRef
 {
     [XmlAttribute]
-    public readonly string slug;
+    public string slug;
 
     [Obsolete("This constructor should only be used by XML serialization", true)]
     public AchievementRef()
@@ -495,7 +495,7 @@ public abstract class IScene
 public class ResourceScene : IScene
 {
 	[XmlAttribute]
-	public readonly string name;
+	public string name;
 
 	[Obsolete("This constructor should only be used by XML serialization", true)]
 	public ResourceScene()
@@ -517,9 +517,9 @@ public class ResourceScene : IScene
 public class DocumentRef
 {
 	[XmlAttribute]
-	public readonly string href;
+	public string href;
 
-	public readonly string description;
+	public string description;
 
 	[Obsolete("This constructor should only be used by XML serialization", true)]
 	public DocumentRef()
@@ -542,7 +542,7 @@ public abstract class IModel
 public class ResourceModel : IModel
 {
 	[XmlAttribute]
-	public readonly string src;
+	public string src;
 
 	[Obsolete("This constructor should only be used by XML serialization", true)]
 	public ResourceModel()
@@ -564,7 +564,7 @@ public class ResourceModel : IModel
 public class AssetModel : IModel
 {
 	[XmlAttribute]
-	public readonly string src;
+	public string src;
 
 	[Obsolete("This constructor should only be used by XML serialization", true)]
 	public AssetModel()

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using EV3Core;
 using UnityEngine;
 
 public class InputController : MonoBehaviour {

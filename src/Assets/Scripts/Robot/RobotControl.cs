@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Linq;
-using TPlatformType = PlatformInfo.TPlatformType;
 
 public class RobotControl : MonoBehaviour
 {

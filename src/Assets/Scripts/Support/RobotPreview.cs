@@ -1,5 +1,4 @@
 using UnityEngine;
-using MathExpr;
 using System.Linq;
 using System.Collections.Generic;
 using System;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using System;
-using Function;
 using System.Collections;
 
 // UnityEngine-compatible syntax extensions

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BinderMessages;
 using UnityEngine;
-using EV3Core;
 
 public class IRSeeker : RobotSensor {
 	// Parameters

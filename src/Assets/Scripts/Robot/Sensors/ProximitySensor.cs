@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using EV3Core;
 
 public abstract class ProximitySensor : RobotSensor {
     private Vector3[] rays;

@@ -5,5 +5,6 @@ public enum LoginResult
     SUCCESS,
     ERROR_SEARCH,
     ERROR_UNKNOWN,
-    ERROR_NO_ACCESS
+    ERROR_NO_ACCESS,
+    FAILURE
 }
