@@ -488,6 +488,7 @@ public class Menu2: MonoBehaviour
 			bDrawAchievementWindow = !bDrawAchievementWindow;
 		}
 		GUILayout.EndArea();
+		if (bDrawAchievementWindow) drawAchievmentWindow();
 		
 		switch(selected_window)
 		{

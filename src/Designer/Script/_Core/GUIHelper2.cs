@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static class GUIUtility2
 {
-	public static Vector2 ScreenToGUIPoint (Vector3 screen)
+	public static Vector2 ScreenToGUIPoint (this Vector3 screen)
 	{
 		return new Vector2 (screen.x, Screen.height - screen.y);
 	}

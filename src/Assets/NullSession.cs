@@ -1,0 +1,4 @@
+// Nobody is signed in.
+public class NullSession : Session
+{
+}

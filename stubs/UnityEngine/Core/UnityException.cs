@@ -1,0 +1,9 @@
+// Stand-in for Unity's UnityException: the exception the engine throws for misuse.
+using System;
+
+namespace UnityEngine
+{
+	public class UnityException : Exception
+	{
+	}
+}

@@ -1,0 +1,9 @@
+// Stand-in for Unity's FocusType: whether a control can take keyboard focus.
+namespace UnityEngine
+{
+	public enum FocusType
+	{
+		Keyboard,
+		Passive
+	}
+}

@@ -1,0 +1,24 @@
+// Stand-in for Unity's GUISkin: the styles GUI controls use when they are given none.
+using System;
+
+namespace UnityEngine
+{
+	public class GUISkin : ScriptableObject
+	{
+		public GUIStyle box = new GUIStyle { name = "box" };
+		public GUIStyle button = new GUIStyle { name = "button" };
+		public GUIStyle toggle = new GUIStyle { name = "toggle" };
+		public GUIStyle label = new GUIStyle { name = "label" };
+		public GUIStyle textField = new GUIStyle { name = "textfield" };
+		public GUIStyle window = new GUIStyle { name = "window" };
+		public GUISettings settings = new GUISettings();
+
+		public GUIStyle FindStyle(string styleName)
+		{
+			foreach (GUIStyle style in new GUIStyle[] { box, button, toggle, label, textField, window })
+				if (string.Equals(style.name, styleName, StringComparison.OrdinalIgnoreCase))
+					return style;
+			return null;
+		}
+	}
+}

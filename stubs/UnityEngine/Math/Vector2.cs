@@ -1,0 +1,43 @@
+// Stand-in for Unity's Vector2: a 2D point, e.g. a GUI position.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Vector2
+	{
+		public float x;
+		public float y;
+
+		public Vector2(float x, float y)
+		{
+			this.x = x;
+			this.y = y;
+		}
+
+		public static Vector2 zero { get { return new Vector2(0, 0); } }
+
+		public static Vector2 Min(Vector2 a, Vector2 b)
+		{
+			return new Vector2(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y));
+		}
+
+		public static Vector2 Max(Vector2 a, Vector2 b)
+		{
+			return new Vector2(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y));
+		}
+
+		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
+		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
+		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
+
+		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
+		}
+	}
+}

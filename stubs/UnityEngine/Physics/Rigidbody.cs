@@ -1,0 +1,47 @@
+// Stand-in for Unity's Rigidbody: holds its physical state; each fixed step its velocity moves it (no gravity, no forces between bodies).
+namespace UnityEngine
+{
+	public class Rigidbody : Component
+	{
+		public Rigidbody()
+		{
+			useGravity = true;
+		}
+
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
+		public bool isKinematic { get; set; }
+		public bool useGravity { get; set; }
+		public bool freezeRotation { get; set; }
+		public RigidbodyConstraints constraints { get; set; }
+		public Vector3 centerOfMass { get; set; }
+
+		public Vector3 position
+		{
+			get { return transform.position; }
+			set { transform.position = value; }
+		}
+
+		public Quaternion rotation
+		{
+			get { return transform.rotation; }
+			set { transform.rotation = value; }
+		}
+
+		// ForceMode.Force on a body of unit mass.
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			velocity += force * Time.fixedDeltaTime;
+		}
+
+		internal void Step()
+		{
+			if (isKinematic)
+				return;
+			Vector3 move = velocity * Time.fixedDeltaTime;
+			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0)
+				move.y = 0;
+			transform.position += move;
+		}
+	}
+}

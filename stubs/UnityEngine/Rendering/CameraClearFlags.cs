@@ -1,0 +1,9 @@
+// Stand-in for Unity's CameraClearFlags: what a camera clears its view to.
+namespace UnityEngine
+{
+	public enum CameraClearFlags
+	{
+		Skybox = 1,
+		SolidColor = 2
+	}
+}
