@@ -92,30 +92,33 @@ namespace UnityEngine
 			if (targetTexture == null)
 				return;
 			List<Renderer> renderers = new List<Renderer>();
+			List<Bounds> bounds = new List<Bounds>();
 			foreach (Object o in Object.FindObjectsOfType(typeof(Renderer)))
 			{
 				Renderer r = (Renderer)o;
 				if (r.enabled)
+				{
 					renderers.Add(r);
+					bounds.Add(r.bounds);
+				}
 			}
 			Rect p = pixelRect;
 			for (int y = (int)p.y; y < (int)p.yMax; y++)
 				for (int x = (int)p.x; x < (int)p.xMax; x++)
-					targetTexture.pixels[y * targetTexture.width + x] = Trace(ScreenPointToRay(new Vector3(x + 0.5f, y + 0.5f, 0)), renderers);
+					targetTexture.pixels[y * targetTexture.width + x] = Trace(ScreenPointToRay(new Vector3(x + 0.5f, y + 0.5f, 0)), renderers, bounds);
 		}
 
-		Color Trace(Ray ray, List<Renderer> renderers)
+		Color Trace(Ray ray, List<Renderer> renderers, List<Bounds> bounds)
 		{
 			Color color = backgroundColor;
 			float nearest = farClipPlane;
-			foreach (Renderer r in renderers)
+			for (int i = 0; i < renderers.Count; i++)
 			{
-				Bounds b = r.bounds;
 				float d;
-				if (!b.Contains(ray.origin) && b.IntersectRay(ray, out d) && d < nearest)
+				if (!bounds[i].Contains(ray.origin) && bounds[i].IntersectRay(ray, out d) && d < nearest)
 				{
 					nearest = d;
-					color = r.material.color;
+					color = renderers[i].material.color;
 				}
 			}
 			return color;

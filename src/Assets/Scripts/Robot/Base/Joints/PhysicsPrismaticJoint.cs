@@ -52,7 +52,7 @@ public class PhysicsPrismaticJoint : RobotJoint {
 		set {
 			value = Mathf.Clamp(value, minPos, maxPos);
 			if (freeSpin && !enablePuppet) {
-				rigidbody.position = transform.TransformPoint(neutralPosition + value * Axis);
+				rigidbody.position = transform.parent.TransformPoint(neutralPosition + value * Axis);
 			}
 			else {
 				transform.localPosition = neutralPosition + value * Axis;
