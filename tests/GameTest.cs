@@ -41,6 +41,8 @@ public abstract class GameTest : IDisposable
 		Set(typeof(LevelInfo), "_current", null);
 		Set(typeof(LevelInfo), "_currentStartingPoint", null);
 		Set(typeof(RobotInfo), "_current", null);
+		// the robots' data holds what a run changes, the driver controls' set points too: read it afresh
+		RobotInfo.Reload();
 		RBC.bRBCAlreadyRun = false;
 		Set(typeof(Splash), "bAutoKickedIntoMenuAlready", false);
 		Set(typeof(MenuNavigationX), "lastLevel", null);

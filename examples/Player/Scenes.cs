@@ -211,7 +211,7 @@ public static class Scenes
 		{
 			GameObject go = new GameObject(side > 0 ? "Belt East" : "Belt West");
 			go.transform.position = new Vector3(0.45f * side, 0.02f, 0.3f);
-			go.transform.rotation = Quaternion.Euler(0, side > 0 ? 0 : 180, 0);
+			go.transform.rotation = Quaternion.Euler(0, side > 0 ? 180 : 0, 0);
 			Prefabs.Shape(go, new Vector3(0.3f, 0.02f, 1.8f), Color.grey).isTrigger = true;
 			go.AddComponent<BeltLogicHandler>();
 			go.AddComponent<ScrollingTexture>().directionChange = true;
@@ -250,7 +250,8 @@ public static class Scenes
 		seat.redPosition = Child(null, "Red Driver", new Vector3(-0.6f, 0.8f, -1.6f)).transform;
 		seat.bluePosition = Child(null, "Blue Driver", new Vector3(0.6f, 0.8f, -1.6f)).transform;
 		GameObject main = Child(null, "Camera", new Vector3(0, 1.5f, -2));
-		main.tag = "MainCamera";
+		// each view is the main camera while it is the active one: the toolkit and the sensor view draw for Camera.main
+		main.tag = plan.tag = driver.tag = "MainCamera";
 		SpringFollowCamera spring = main.AddComponent<SpringFollowCamera>();
 		spring.distance = 1;
 		spring.distanceMin = 0.5f;

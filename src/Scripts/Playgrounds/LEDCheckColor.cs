@@ -22,7 +22,7 @@ public class LEDCheckColor : RobotCollisionBehaviour
 
 	void OnTriggerEnter ( Collider c )
 	{
-				IsRobotCollision ( c );
+				if (IsRobotCollision ( c ))
 				inside = true;
 		}
 

@@ -11,7 +11,8 @@ namespace UnityEngine
 	public static partial class Engine
 	{
 		public static string DataPath = AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
-		public static string PersistentDataPath = DataPath;
+		// Per user, as Unity's: ~/.local/share/RobotVirtualWorlds on Linux
+		public static string PersistentDataPath = Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "RobotVirtualWorlds")).FullName;
 		public static int ScreenWidth = 800;
 		public static int ScreenHeight = 600;
 		public static bool QuitRequested;

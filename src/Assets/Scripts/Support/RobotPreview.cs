@@ -101,7 +101,7 @@ public class RobotPreview : MonoBehaviour
 				
 			infos = motorsInfoEnum.Concat(sensorsInfoEnum).ToArray();
 			
-			foreach (var j in currentRobot.FindComponentsInDescendents<RobotJoint>().Where(j => j.enabled && j.gameObject.activeInHierarchy)) {
+			foreach (var j in currentRobot.FindComponentsInDescendents<RobotJoint>().Where(j => j.gameObject.activeInHierarchy)) {
 				if (j.Axis != Vector3.zero) {
 					Vector3 axis = j.transform.rotation * j.Axis;
 					

@@ -1,0 +1,132 @@
+using UnityEngine;
+using Xunit;
+
+public class BeltwayTests : LevelTest
+{
+	static float BeltSpeed()
+	{
+		return GameObject.Find("Belt East").GetComponent<ScrollingTexture>().scrollSpeed;
+	}
+
+	[Fact]
+	public void LedColourRunsTheBeltToTheReverseBadge()
+	{
+		Session.current = new GuestSession();
+		Play("BELTWAY - 2 MINUTES");
+		Assert.Equal("2:00", Label("timerStyle"));
+		Run("robotc connect", "robotc run");
+		Move("0.45", "0");
+		Run("robotc led 1 255 255 0", "frames 5");
+		Assert.Equal(-0.8f, BeltSpeed());
+		Assert.True(Robot().transform.position.z > 0.05f);
+		Run("robotc led 1 0 255 191");
+		Move("0.45", "1.05");
+		Assert.Equal(new string[] { "RVW-IQHR-2-BELTWAY-1" }, Earned());
+		Assert.True(Shows("Beltway: Reverse"));
+		Run("move Blue Block 1 0 0.05 0.3");
+		Assert.Equal("2", Label("scoreStyle"));
+	}
+
+	[Theory]
+	[InlineData("BELTWAY - 2 MINUTES", "1:57")]
+	[InlineData("BELTWAY - 5 MINUTES", "4:57")]
+	[InlineData("BELTWAY - UNLIMITED", "X:XX")]
+	public void ClockOfTheLevel(string level, string clock)
+	{
+		Play(level);
+		Run("robotc connect", "robotc run", "frames 125");
+		Assert.Equal(clock, Label("timerStyle"));
+	}
+
+	[Fact]
+	public void ClockRunsWhileTheProgramRunsAndTheBeltStands()
+	{
+		Play("BELTWAY - 2 MINUTES");
+		Run("frames 100");
+		Assert.Equal("2:00", Label("timerStyle"));
+		Run("robotc connect", "robotc run");
+		Move("0.45", "0");
+		Run("robotc led 1 255 255 0", "frames 5");
+		string clock = Label("timerStyle");
+		Run("frames 100");
+		Assert.Equal(clock, Label("timerStyle"));
+		Run("robotc led 1 0 0 0", "frames 100");
+		Assert.NotEqual(clock, Label("timerStyle"));
+	}
+
+	// Yellow runs the belt backwards, violet forwards, off stops it; a stop zone's colour carries the robot to that
+	// zone, slowing down within half a metre; a stopped program stops the belt until it runs again
+	[Fact]
+	public void LedColoursDriveTheBelt()
+	{
+		Play("BELTWAY - 2 MINUTES");
+		Run("robotc connect", "robotc run");
+		Move("0.45", "0.8");
+		Run("robotc led 1 255 255 0");
+		Assert.Equal(-0.8f, BeltSpeed());
+		Run("robotc stop");
+		Assert.Equal(0, BeltSpeed());
+		Run("robotc run");
+		Assert.Equal(-0.8f, BeltSpeed());
+		Run("robotc led 1 255 0 255");
+		Assert.Equal(0.8f, BeltSpeed());
+		Run("robotc led 1 0 0 0");
+		Assert.Equal(0, BeltSpeed());
+		Move("0.45", "0.8");
+		Run("robotc led 1 255 172 0");
+		Assert.Equal(0.8f, BeltSpeed());
+		Run("frames 60");
+		Assert.Equal(0.3f, BeltSpeed());
+		Run("frames 60");
+		Assert.Equal(0, BeltSpeed());
+		Assert.InRange(Robot().transform.position.z, -0.3f, -0.1f);
+	}
+
+	// Arrow pads start the belt while the robot's LED shows no belt command; an LED that is off stops it again
+	[Theory]
+	[InlineData("0.15", "128 255 0", 0.8f)]
+	[InlineData("-0.15", "128 255 0", -0.8f)]
+	[InlineData("0.15", "0 0 0", 0)]
+	public void ArrowPadsStartTheBelt(string pad, string led, float speed)
+	{
+		Play("BELTWAY - 2 MINUTES");
+		Run("robotc connect", "robotc run", "robotc led 1 " + led);
+		// turned sideways, so that its wheels stand on one pad only
+		Robot().transform.rotation = Quaternion.Euler(0, 90, 0);
+		Move(pad, "-0.45");
+		Assert.Equal(speed, BeltSpeed());
+	}
+
+	[Fact]
+	public void ReverseBadgeNeedsTheBeltReversed()
+	{
+		Session.current = new GuestSession();
+		Play("BELTWAY - 2 MINUTES");
+		Run("robotc connect", "robotc run");
+		Move("0.45", "0.6");
+		Run("robotc led 1 0 255 191");
+		Assert.Equal(0.3f, BeltSpeed());
+		Move("0.45", "1.05");
+		Assert.Empty(Earned());
+	}
+
+	// Touch penalties of 20 s use up the clock; the unlimited level never ends
+	[Theory]
+	[InlineData("BELTWAY - 2 MINUTES", 6, "vex-highrise-2014-15")]
+	[InlineData("BELTWAY - 5 MINUTES", 15, "vex-beltway5mins-2014-15")]
+	[InlineData("BELTWAY - UNLIMITED", 6, null)]
+	public void MatchEndSubmitsToItsCompetition(string level, int switches, string competition)
+	{
+		SignInCS2N();
+		Play(level);
+		Run("move Blue Block 1 0 0.05 0.3");
+		UseUpClock(switches);
+		Assert.Equal(competition != null, Shows("You scored"));
+		if (competition != null)
+		{
+			Assert.True(Shows("You scored 2 points"));
+			Run("click submitScoreButton");
+			Assert.True(Printed("open: http://www.cs2n.org/competitions/" + competition + "/submit"));
+		}
+	}
+}
