@@ -64,7 +64,7 @@ public static class BinderData
 	{
 		private readonly string prefix;
 
-		protected Channel(string kind, int channelIndex)
+		internal Channel(string kind, int channelIndex)
 		{
 			prefix = kind + " " + channelIndex.ToString("D2") + " ";
 			ChannelIndex = channelIndex;
@@ -72,12 +72,12 @@ public static class BinderData
 
 		public int ChannelIndex { get; private set; }
 
-		protected Cell Cell(string name)
+		internal Cell Cell(string name)
 		{
 			return new Cell(prefix + name, false);
 		}
 
-		protected Cell BoundCell(string name)
+		internal Cell BoundCell(string name)
 		{
 			return new Cell(prefix + name, true);
 		}
@@ -130,14 +130,14 @@ public static class BinderData
 
 	public abstract class Sensor : Channel
 	{
-		protected Sensor(int channelIndex) : base("sensor", channelIndex)
+		internal Sensor(int channelIndex) : base("sensor", channelIndex)
 		{
 		}
 	}
 
 	public abstract class DifferentialSensor : Sensor
 	{
-		protected DifferentialSensor(int channelIndex) : base(channelIndex)
+		internal DifferentialSensor(int channelIndex) : base(channelIndex)
 		{
 		}
 

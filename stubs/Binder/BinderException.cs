@@ -7,7 +7,7 @@ namespace BinderMessages
 	{
 		public readonly BinderError code;
 
-		public BinderException(BinderError code, string message) : base(message)
+		internal BinderException(BinderError code, string message) : base(message)
 		{
 			this.code = code;
 		}

@@ -10,7 +10,7 @@ public class RENMEREN : Session
 	public class Download
 	{
 		public string version;
-		public string url;
+		internal string url;
 	}
 
 	public RENMEREN() {

@@ -20,7 +20,7 @@ namespace UnityEngine
 			Log(message);
 		}
 
-		public static void LogException(Exception exception)
+		internal static void LogException(Exception exception)
 		{
 			Log(exception.GetType().Name + ": " + exception.Message);
 		}

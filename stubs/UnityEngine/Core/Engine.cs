@@ -145,7 +145,7 @@ namespace UnityEngine
 			QueueGUIKey(key, '\0');
 		}
 
-		public static void Print(string line)
+		internal static void Print(string line)
 		{
 			Out.WriteLine(line);
 			Printed.Add(line);

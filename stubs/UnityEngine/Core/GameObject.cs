@@ -132,7 +132,7 @@ namespace UnityEngine
 			return (T)AddComponent(typeof(T));
 		}
 
-		public Component AddComponent(Type componentType)
+		internal Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{

@@ -6,15 +6,9 @@ namespace UnityEngine
 		None = 0,
 		Backspace = 8,
 		Return = 13,
-		Alpha0 = 48,
 		Alpha1 = 49,
 		Alpha2 = 50,
 		Alpha3 = 51,
-		Alpha4 = 52,
-		Alpha5 = 53,
-		Alpha6 = 54,
-		Alpha7 = 55,
-		Alpha8 = 56,
-		Alpha9 = 57
+		Alpha4 = 52
 	}
 }

@@ -24,7 +24,7 @@ namespace UnityEngine
 			set { localRotationValue = value; Engine.changes++; }
 		}
 
-		public Vector3 localScale
+		internal Vector3 localScale
 		{
 			get { return localScaleValue; }
 			set { localScaleValue = value; Engine.changes++; }

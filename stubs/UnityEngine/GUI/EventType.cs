@@ -3,13 +3,13 @@ namespace UnityEngine
 {
 	public enum EventType
 	{
-		MouseDown,
-		MouseUp,
-		KeyDown,
-		KeyUp,
-		Repaint,
-		Layout,
-		Ignore,
-		Used
+		MouseDown = 0,
+		MouseUp = 1,
+		KeyDown = 4,
+		KeyUp = 5,
+		Repaint = 7,
+		Layout = 8,
+		Ignore = 11,
+		Used = 12
 	}
 }

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public enum FocusType
 	{
-		Keyboard,
-		Passive
+		Keyboard = 1,
+		Passive = 2
 	}
 }

@@ -82,11 +82,6 @@ namespace UnityEngine
 			DrawTexture(position, image);
 		}
 
-		public static bool Button(Rect position, string text)
-		{
-			return Button(position, new GUIContent(text), skin.button);
-		}
-
 		public static bool Button(Rect position, Texture image)
 		{
 			return Button(position, new GUIContent(image), skin.button);
@@ -97,7 +92,7 @@ namespace UnityEngine
 			return Button(position, new GUIContent(text), style);
 		}
 
-		public static bool Button(Rect position, GUIContent content, GUIStyle style)
+		internal static bool Button(Rect position, GUIContent content, GUIStyle style)
 		{
 			return DoControl("button", position, content, style, false);
 		}

@@ -5,9 +5,9 @@ namespace UnityEngine
 	{
 		public static readonly GUIContent none = new GUIContent(string.Empty);
 
-		public string text = string.Empty;
-		public Texture image;
-		public string tooltip = string.Empty;
+		internal string text = string.Empty;
+		internal Texture image;
+		internal string tooltip = string.Empty;
 
 		public GUIContent()
 		{
@@ -24,7 +24,7 @@ namespace UnityEngine
 			this.tooltip = tooltip;
 		}
 
-		public GUIContent(Texture image)
+		internal GUIContent(Texture image)
 		{
 			this.image = image;
 		}

@@ -89,7 +89,7 @@ namespace UnityEngine
 			Label(new GUIContent(image), style, options);
 		}
 
-		public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options)
+		internal static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options)
 		{
 			GUI.Label(GUILayoutUtility.Place(style, options), content, style);
 		}

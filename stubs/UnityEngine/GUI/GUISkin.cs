@@ -5,12 +5,12 @@ namespace UnityEngine
 {
 	public class GUISkin : ScriptableObject
 	{
-		public GUIStyle box = new GUIStyle { name = "box" };
-		public GUIStyle button = new GUIStyle { name = "button" };
-		public GUIStyle toggle = new GUIStyle { name = "toggle" };
-		public GUIStyle label = new GUIStyle { name = "label" };
-		public GUIStyle textField = new GUIStyle { name = "textfield" };
-		public GUIStyle window = new GUIStyle { name = "window" };
+		internal GUIStyle box = new GUIStyle { name = "box" };
+		internal GUIStyle button = new GUIStyle { name = "button" };
+		internal GUIStyle toggle = new GUIStyle { name = "toggle" };
+		internal GUIStyle label = new GUIStyle { name = "label" };
+		internal GUIStyle textField = new GUIStyle { name = "textfield" };
+		internal GUIStyle window = new GUIStyle { name = "window" };
 		public GUISettings settings = new GUISettings();
 
 		public GUIStyle FindStyle(string styleName)

@@ -16,7 +16,7 @@ namespace UnityEngine
 		public float fixedWidth;
 		public float fixedHeight;
 
-		public GUIStyle()
+		internal GUIStyle()
 		{
 		}
 

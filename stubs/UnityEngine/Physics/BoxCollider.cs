@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public class BoxCollider : Collider
 	{
-		public BoxCollider()
+		internal BoxCollider()
 		{
 			size = Vector3.one;
 		}

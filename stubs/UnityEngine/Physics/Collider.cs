@@ -3,12 +3,6 @@ namespace UnityEngine
 {
 	public abstract class Collider : Component
 	{
-		protected Collider()
-		{
-			enabled = true;
-		}
-
-		public bool enabled { get; set; }
 		public bool isTrigger { get; set; }
 
 		// Axis-aligned box around the shape in world space.

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public class Joint : Component
 	{
-		public Joint()
+		internal Joint()
 		{
 			axis = Vector3.right;
 		}

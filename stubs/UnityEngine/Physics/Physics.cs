@@ -62,7 +62,7 @@ namespace UnityEngine
 		{
 			if (readAtChange == Engine.changes && readAtFrame == Time.frames)
 				return;
-			colliders = Engine.FindLive(typeof(Collider)).ConvertAll(o => (Collider)o).FindAll(c => c.enabled);
+			colliders = Engine.FindLive(typeof(Collider)).ConvertAll(o => (Collider)o);
 			bounds = colliders.ConvertAll(c => c.bounds);
 			readAtChange = Engine.changes;
 			readAtFrame = Time.frames;

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public class Rigidbody : Component
 	{
-		public Rigidbody()
+		internal Rigidbody()
 		{
 			useGravity = true;
 		}

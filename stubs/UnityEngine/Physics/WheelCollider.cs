@@ -1,4 +1,4 @@
-// Stand-in for Unity's WheelCollider: a wheel of the given radius around center; its bounds are the ball it turns in,
+// Stand-in for Unity's WheelCollider: a wheel of the given radius around its position; its bounds are the ball it turns in,
 // the radius scaled by the object's largest scale.
 using System;
 
@@ -6,12 +6,11 @@ namespace UnityEngine
 {
 	public class WheelCollider : Collider
 	{
-		public WheelCollider()
+		internal WheelCollider()
 		{
 			radius = 0.5f;
 		}
 
-		public Vector3 center { get; set; }
 		public float radius { get; set; }
 
 		public override Bounds bounds
@@ -20,7 +19,7 @@ namespace UnityEngine
 			{
 				Vector3 scale = transform.lossyScale;
 				float worldRadius = radius * Math.Max(Math.Abs(scale.x), Math.Max(Math.Abs(scale.y), Math.Abs(scale.z)));
-				return new Bounds(transform.TransformPoint(center), Vector3.one * (2 * worldRadius));
+				return new Bounds(transform.position, Vector3.one * (2 * worldRadius));
 			}
 		}
 	}
