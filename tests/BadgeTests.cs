@@ -43,5 +43,7 @@ public class BadgeTests : GameTest
 		Run("click badgeButton");
 		Assert.True(Shows("Guest's Badges: "));
 		Assert.True(Shows("Programming Skills: 12 Points"));
+		Run("click Create PDF");
+		Assert.Contains("(Guest's Badges)", File.ReadAllText(Path.Combine(folder, "Badges.pdf"), Encoding.Latin1));
 	}
 }

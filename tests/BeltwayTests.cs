@@ -55,7 +55,7 @@ public class BeltwayTests : LevelTest
 	}
 
 	// Yellow runs the belt backwards, violet forwards, off stops it; a stop zone's colour carries the robot to that
-	// zone, slowing down within half a metre; a stopped program stops the belt until it runs again
+	// zone, slowing down within half a metre, where the robot stays; a stopped program stops the belt until it runs again
 	[Fact]
 	public void LedColoursDriveTheBelt()
 	{
@@ -72,6 +72,9 @@ public class BeltwayTests : LevelTest
 		Assert.Equal(0.8f, BeltSpeed());
 		Run("robotc led 1 0 0 0");
 		Assert.Equal(0, BeltSpeed());
+		float stopped = Robot().transform.position.z;
+		Run("frames 50");
+		Assert.Equal(stopped, Robot().transform.position.z);
 		Move("0.45", "0.8");
 		Run("robotc led 1 255 172 0");
 		Assert.Equal(0.8f, BeltSpeed());
@@ -79,6 +82,7 @@ public class BeltwayTests : LevelTest
 		Assert.Equal(0.3f, BeltSpeed());
 		Run("frames 60");
 		Assert.Equal(0, BeltSpeed());
+		Run("frames 100");
 		Assert.InRange(Robot().transform.position.z, -0.3f, -0.1f);
 	}
 

@@ -256,6 +256,7 @@ public static class Scenes
 		spring.distance = 1;
 		spring.distanceMin = 0.5f;
 		spring.distanceMax = 3;
+		main.rigidbody.useGravity = false;
 		MouseOrbitImproved orbit = main.AddComponent<MouseOrbitImproved>();
 		orbit.distance = 1.5f;
 		orbit.distanceMin = 0.5f;

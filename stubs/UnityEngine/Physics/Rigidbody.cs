@@ -1,4 +1,5 @@
-// Stand-in for Unity's Rigidbody: holds its physical state; each fixed step its velocity moves it (no gravity, no forces between bodies).
+// Stand-in for Unity's Rigidbody: holds its physical state; each fixed step its velocity moves it (no gravity, no forces between bodies);
+// a body that uses gravity and hangs on no joint rests on the table, which stops it unless something sets its velocity again.
 namespace UnityEngine
 {
 	public class Rigidbody : Component
@@ -42,6 +43,9 @@ namespace UnityEngine
 			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0)
 				move.y = 0;
 			transform.position += move;
+			// a body resting on the table, not hanging on a joint: its friction stops what nothing drives again
+			if (useGravity && GetComponent<Joint>() == null)
+				velocity = Vector3.zero;
 		}
 	}
 }

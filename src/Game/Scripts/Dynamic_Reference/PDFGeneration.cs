@@ -27,7 +27,12 @@ public class PDFGeneration : MonoBehaviour
 		document.Options.CompressContentStreams = false;
 		page = null;
 
-		WriteLine(Session.current.GetUserFullName() + "'s Badges", titleFont);
+		string fullName = Session.current.GetUserFullName();
+		if (fullName == string.Empty)
+		{
+			fullName = "Guest";
+		}
+		WriteLine(fullName + "'s Badges", titleFont);
 		foreach (Achievement a in Session.current.GetAchievements().Where(ach => ach.passed))
 		{
 			WriteLine(a.name.Trim(), nameFont);
