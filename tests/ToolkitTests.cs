@@ -32,8 +32,8 @@ public class ToolkitTests : LevelTest
 		Assert.Contains(Tape(Robot().transform.position, Waypoint(0), Vector3.forward), Labels());
 	}
 
-	// Two waypoints at most, the second turned from the first; a reached waypoint gives the robot the next one;
-	// CLEAR WAYPOINTS removes them, and the labels go with MEASURE
+	// Two waypoints at most, the second turned from the first; a right click removes the last one with its label;
+	// a reached waypoint gives the robot the next one; CLEAR WAYPOINTS removes them, and the labels go with MEASURE
 	[Fact]
 	public void WaypointRules()
 	{
@@ -41,6 +41,10 @@ public class ToolkitTests : LevelTest
 		Run("click MEASURE", "click 400 350", "click 500 300", "click 400 250");
 		Assert.Equal(2, GlobalVarsMeasurementToolKit._lstWaypoints.Count);
 		Assert.Contains(Tape(Waypoint(0), Waypoint(1), Waypoint(0) - Robot().transform.position), Labels());
+		Run("rclick 450 300");
+		Assert.Single(GlobalVarsMeasurementToolKit._lstWaypoints);
+		Assert.Equal(4, Labels().Length);
+		Run("click 500 300");
 		Robot().transform.position = Waypoint(0);
 		Run("frames 2");
 		Assert.Single(GlobalVarsMeasurementToolKit._lstWaypoints);

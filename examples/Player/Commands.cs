@@ -61,7 +61,10 @@ public class Commands
 				Step(int.Parse(rest));
 				return !Engine.QuitRequested;
 			case "click":
-				Click(rest);
+				Click(rest, 0);
+				break;
+			case "rclick":
+				Click(rest, 1);
 				break;
 			case "type":
 				Engine.Type(rest);
@@ -83,6 +86,12 @@ public class Commands
 				break;
 			case "load":
 				Application.LoadLevel(rest);
+				break;
+			case "record":
+				Record(rest);
+				break;
+			case "playback":
+				PlayBack(rest);
 				break;
 			case "robotc":
 				RunRobotc(rest.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
@@ -149,6 +158,12 @@ public class Commands
 		ChallengeManager cm = (ChallengeManager)Object.FindObjectOfType(typeof(ChallengeManager));
 		if (cm != null && cm.currentRobot != null)
 			status.Add(Entry("robot", cm.currentRobot.name + " at " + Format(cm.currentRobot.transform.position)));
+		RobotPuppet[] puppets = Object.FindObjectsOfType<RobotPuppet>();
+		for (int i = 0; i < puppets.Length; i++)
+		{
+			status.Add(Entry("puppet " + (i + 1), puppets[i].name + " at " + Format(puppets[i].transform.position) + ", " + string.Join(", ",
+				puppets[i].FindComponentsInDescendents<RobotJoint>().Select(j => j.name + " " + Format(j.Position)).ToArray())));
+		}
 		foreach (RobotMotor motor in Object.FindObjectsOfType<RobotMotor>().Where(m => m.enabled))
 			status.Add(Entry("motor " + motor.name, "command " + Format(motor.command) + ", position " + Format(motor.Position)));
 		return status;
@@ -160,7 +175,7 @@ public class Commands
 	}
 
 	// Clicks the control drawn last with that text, image, style, name or tooltip (controls before labels), or #n, or at x y
-	void Click(string what)
+	void Click(string what, int button)
 	{
 		IList<ScreenItem> screen = Engine.Screen;
 		ScreenItem item = null;
@@ -175,7 +190,7 @@ public class Commands
 		}
 		if (item != null)
 		{
-			Engine.Click(item.rect.center.x, item.rect.center.y);
+			Engine.Click(item.rect.center.x, item.rect.center.y, button);
 			return;
 		}
 		string[] xy = what.Split(' ');
@@ -183,7 +198,7 @@ public class Commands
 		if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) &&
 			float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
 		{
-			Engine.Click(x, y);
+			Engine.Click(x, y, button);
 			return;
 		}
 		throw new ArgumentException("nothing on the screen is " + what);
@@ -200,6 +215,35 @@ public class Commands
 		int n = words.Length;
 		GameObject go = Find(string.Join(" ", words, 0, n - 3));
 		go.transform.position = new Vector3(Number(words[n - 3]), Number(words[n - 2]), Number(words[n - 1]));
+	}
+
+	// What a level's inspector sets: a Recorder on BrainCube writing the robot's serializer to a file in the persistent folder
+	void Record(string file)
+	{
+		GameObject brain = GameObject.Find("BrainCube");
+		Recorder recorder = brain.GetComponent<Recorder>();
+		if (file == "stop")
+		{
+			recorder.record = false;
+			return;
+		}
+		if (recorder == null)
+			recorder = brain.AddComponent<Recorder>();
+		recorder.filename = Path.Combine(Application.persistentDataPath, file);
+		recorder.sources = new GameObjectSerializer[] { brain.GetComponent<ChallengeManager>().currentRobot.GetComponent<RobotSerializer>() };
+		recorder.record = true;
+	}
+
+	// A remote robot at the start point, and a Playback on BrainCube that moves it as the file recorded
+	void PlayBack(string file)
+	{
+		GameObject brain = GameObject.Find("BrainCube");
+		Transform start = ChallengeStart.FindStartingPointTransform(LevelInfo.currentStartingPoint);
+		GameObject puppet = brain.GetComponent<ChallengeManager>().SpawnRemotePlayer(RobotInfo.current.model, start.position, start.rotation);
+		Playback playback = brain.AddComponent<Playback>();
+		playback.filename = Path.Combine(Application.persistentDataPath, file);
+		playback.puppets = new GameObjectPuppet[] { puppet.GetComponent<RobotPuppet>() };
+		playback.playback = true;
 	}
 
 	void RunRobotc(string[] args)

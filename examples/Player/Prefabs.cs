@@ -235,6 +235,9 @@ public static class Prefabs
 		go.AddComponent<Rigidbody>();
 		go.AddComponent<Block>().color = color;
 		go.AddComponent<HeldObject>();
+		// an ID of its own, as a scene's grabbable objects have, by which HoldObject records what it holds
+		int id = Object.FindObjectsOfType<SharedObjectProperties>().Length + 1;
+		go.AddComponent<SharedObjectProperties>().ID = id;
 		go.AddComponent<BoundPosition>();
 		return go;
 	}

@@ -79,14 +79,10 @@ namespace UnityEngine
 			Call("Update");
 			Coroutine.StepAll();
 			Call("LateUpdate");
+			// what the scripts destroyed is gone before the frame is drawn, as in Unity, and what OnGUI destroyed after it
+			DestroyPending();
 			RunGUI();
-			Object[] doomed = pendingDestroy.ToArray();
-			pendingDestroy.Clear();
-			foreach (Object obj in doomed)
-			{
-				if (obj)
-					DestroyNow(obj);
-			}
+			DestroyPending();
 			Input.EndFrame();
 			Time.frames++;
 			if (pendingScene != null)
@@ -344,6 +340,17 @@ namespace UnityEngine
 			{
 				if (behaviour && behaviour.started && behaviour.enabled && behaviour.gameObject.activeInHierarchy)
 					SendTo(behaviour, message);
+			}
+		}
+
+		static void DestroyPending()
+		{
+			Object[] doomed = pendingDestroy.ToArray();
+			pendingDestroy.Clear();
+			foreach (Object obj in doomed)
+			{
+				if (obj)
+					DestroyNow(obj);
 			}
 		}
 

@@ -20,11 +20,11 @@ namespace UnityEngine
 			get { return screen; }
 		}
 
-		// A click at a GUI point (top-left origin): a MouseDown then a MouseUp there.
-		public static void Click(float x, float y)
+		// A click of a mouse button (0 left, 1 right) at a GUI point (top-left origin): a MouseDown then a MouseUp there.
+		public static void Click(float x, float y, int button = 0)
 		{
 			Input.mousePositionValue = new Vector3(x, ScreenHeight - y, 0);
-			Input.PressMouse(0);
+			Input.PressMouse(button);
 			QueueGUIEvent(EventType.MouseDown, KeyCode.None, '\0');
 			QueueGUIEvent(EventType.MouseUp, KeyCode.None, '\0');
 		}
