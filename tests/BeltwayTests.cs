@@ -133,4 +133,12 @@ public class BeltwayTests : LevelTest
 			Assert.True(Printed("open: http://www.cs2n.org/competitions/" + competition + "/submit"));
 		}
 	}
+
+	// A message sent while nothing listens goes nowhere
+	[Fact]
+	public void MessageWithNoListenerIsDropped()
+	{
+		new GameObject("Messenger").AddComponent<Messenger>();
+		Messenger.Instance.BroadCastMessageX(new MessagePacket(MessengerEventType.Belt_Off, 0));
+	}
 }

@@ -103,6 +103,11 @@ public class MenuTests : GameTest
 			"leftEncoder: Port 1", "touchLED: Port 2", "colorSensor: Port 3", "gyroSensor: Port 4", "rightEncoder: Port 6",
 			"distanceSensor: Port 7", "armPotentiometer: Port 8", "irSeeker: Port 9" },
 			Engine.Screen.Where(s => s.style == "anatomyTextStyle").Select(s => s.text));
+		// a port the platform lacks is left out
+		RobotInfo.List.Lookup("Clawbot IQ").motors.Lookup("clawMotor").connections[0].port = "Port 13";
+		Run("click CLAWBOT IQ");
+		Assert.Equal(new string[] { "leftMotor: Port 1", "rightMotor: Port 6", "armMotor: Port 10", "touchLED: Port 2" },
+			Engine.Screen.Where(s => s.style == "anatomyTextStyle").Select(s => s.text));
 	}
 
 	[Fact]

@@ -89,4 +89,18 @@ public class MotorTests : RobotTest
 		Assert.Equal(stopped, Motor(name).Position, 0);
 		Assert.DoesNotContain("NullReferenceException", output.ToString());
 	}
+
+	// A motor on a port the platform lacks is disabled with a warning, and a follower's search passes over it
+	[Fact]
+	public void MotorOnAPortNotOnThePlatformIsDisabled()
+	{
+		Desktop();
+		RobotInfo.List.Lookup("Clawbot IQ - Deluxe").motors.Lookup("leftMotor").connections[0].port = "Port 13";
+		Level("Clawbot IQ - Deluxe");
+		Assert.True(Printed("log: No associated Binder channel for motor leftMotor"));
+		Assert.False(Motor("leftMotor").enabled);
+		Run("robotc connect", "robotc run", "robotc motor 5 50 eFollow 3");
+		Assert.True(Printed("log: Could not find master motor on channel 3"));
+		Assert.DoesNotContain(Engine.Printed, l => l.Contains("Exception"));
+	}
 }

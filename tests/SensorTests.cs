@@ -76,6 +76,18 @@ public class SensorTests : RobotTest
 		Assert.Equal(direction, Sensor("08 Direction"));
 	}
 
+	// A second, farther beacon straight ahead leaves the nearer one ahead to the right the strongest
+	[Fact]
+	public void IRSeekerHeedsTheNearerBeacon()
+	{
+		Level("Clawbot IQ - Deluxe");
+		Run("move IR Beacon 0.2 0.1 0");
+		GameObject far = new GameObject("Far Beacon");
+		far.tag = "IR Emitter";
+		far.transform.position = new Vector3(-0.1f, 0.1f, 1.1f);
+		Assert.Equal(6, Sensor("08 Direction"));
+	}
+
 	// Below the zero point the potentiometer's angle wraps round
 	[Theory]
 	[InlineData(127, 2407)]
@@ -116,5 +128,9 @@ public class SensorTests : RobotTest
 		Run("robotc run");
 		Assert.Equal(1, synch.Value);
 		Assert.Equal(Color.green, led.ledRenderer.material.color);
+		synch.Value = 2;
+		Run("frames 2", "robotc pause");
+		Assert.Equal(2, synch.Value);
+		Assert.Equal(Color.red, led.ledRenderer.material.color);
 	}
 }

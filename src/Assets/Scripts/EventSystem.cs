@@ -43,7 +43,7 @@ public class Messenger : MonoBehaviour {
 	/// メッセージを登録された全てのリスナーに送る
 	/// </summary>
 	public void BroadCastMessageX(MessagePacket pack){
-		_Event(pack);
+		if(_Event != null) _Event(pack);
 	}
 }
 #region パケット構造

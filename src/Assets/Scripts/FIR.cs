@@ -26,11 +26,12 @@ namespace Filters {
             foreach (double d in points) {
                 sum += d;
             }
-            return sum / points.Count;
+            return points.Count == 0 ? 0 : sum / points.Count;
         }
         
         public void reset(double init) {
             points.Clear();
+            points.Enqueue(init);
         }
     }
     

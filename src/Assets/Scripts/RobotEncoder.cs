@@ -51,6 +51,8 @@ public class RobotEncoder : DifferentialSensor
     if (!(this.measuredJoint is RobotMotor))
       return;
     BinderData.Motor binderChannel = ((RobotMotor) this.measuredJoint).binderChannel;
+    if (binderChannel == null)
+      return;
     binderChannel.EncoderChannel = this.handler.ChannelIndex;
     Debug.Log((object) ("Associating motor " + this.measuredJoint.name + " on channel " + (object) binderChannel.ChannelIndex + " with encoder on channel " + (object) this.handler.ChannelIndex));
   }

@@ -57,7 +57,8 @@ public class RobotMotor : PositionedDevice
       }
       else
       {
-        int binderChannel = ExtensionsForNamedEntity.Lookup<PlatformInfo.Port>(Enumerable.Where<PlatformInfo.Port>((IEnumerable<PlatformInfo.Port>) PlatformInfo.current.ports, (Func<PlatformInfo.Port, bool>) (p => p.type == RobotInfo.Device.Type.motor)), connection.port).binderChannel;
+        PlatformInfo.Port port = ExtensionsForNamedEntity.Lookup<PlatformInfo.Port>(Enumerable.Where<PlatformInfo.Port>((IEnumerable<PlatformInfo.Port>) PlatformInfo.current.ports, (Func<PlatformInfo.Port, bool>) (p => p.type == RobotInfo.Device.Type.motor)), connection.port);
+        int binderChannel = port == null ? -1 : port.binderChannel;
         if (binderChannel < 0)
         {
           Debug.LogWarning((object) ("No associated Binder channel for motor " + this.name));
@@ -296,7 +297,7 @@ public class RobotMotor : PositionedDevice
       case TBinderMotorMode.eFollow:
         if (!((UnityEngine.Object) this.master != (UnityEngine.Object) null) || this.master.binderChannel.ChannelIndex != this.binderChannel.SetPoint)
         {
-          this.master = Enumerable.FirstOrDefault<RobotMotor>(((IEnumerable<RobotMotor>) this.transform.root.FindComponentsInDescendents<RobotMotor>((Func<RobotMotor, bool>) (m => m.binderChannel.ChannelIndex == this.binderChannel.SetPoint))));
+          this.master = Enumerable.FirstOrDefault<RobotMotor>(((IEnumerable<RobotMotor>) this.transform.root.FindComponentsInDescendents<RobotMotor>((Func<RobotMotor, bool>) (m => m.binderChannel != null && m.binderChannel.ChannelIndex == this.binderChannel.SetPoint))));
           if ((UnityEngine.Object) this.master == (UnityEngine.Object) null)
           {
             Debug.LogWarning((object) ("Could not find master motor on channel " + (object) this.binderChannel.SetPoint));

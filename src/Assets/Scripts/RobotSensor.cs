@@ -29,7 +29,8 @@ public abstract class RobotSensor : RobotDevice
       }
       else
       {
-        int index = ExtensionsForNamedEntity.Lookup<PlatformInfo.Port>(Enumerable.Where<PlatformInfo.Port>((IEnumerable<PlatformInfo.Port>) PlatformInfo.current.ports, (Func<PlatformInfo.Port, bool>) (p => p.type == RobotInfo.Device.Type.sensor)), connection.port).binderChannel;
+        PlatformInfo.Port port = ExtensionsForNamedEntity.Lookup<PlatformInfo.Port>(Enumerable.Where<PlatformInfo.Port>((IEnumerable<PlatformInfo.Port>) PlatformInfo.current.ports, (Func<PlatformInfo.Port, bool>) (p => p.type == RobotInfo.Device.Type.sensor)), connection.port);
+        int index = port == null ? -1 : port.binderChannel;
         if (index < 0)
         {
           Debug.LogWarning((object) ("No associated Binder channel for sensor " + this.name));

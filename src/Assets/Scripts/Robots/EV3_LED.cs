@@ -53,14 +53,14 @@ public class EV3_LED : MonoBehaviour
 		
 		//before emulator is running we set as default at run var value[1]
 		//activate GREEN
-		if (BinderData.EmulatorState == TEmulatorState.Running) 
+		if (startedRunning && BinderData.EmulatorState == TEmulatorState.Running) 
 		{
 			value[index].Value = 1; 
 			startedRunning = false;
 			
 		}
 		
-		if (BinderData.EmulatorState == TEmulatorState.Paused)
+		if (startedRunning && BinderData.EmulatorState == TEmulatorState.Paused)
 		{
 			value[index].Value = 1;
 			startedRunning = false;

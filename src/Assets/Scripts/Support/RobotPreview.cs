@@ -83,6 +83,7 @@ public class RobotPreview : MonoBehaviour
 					if (conn == null) return null;
 				
 					PlatformInfo .Port port = motorPorts.Lookup(conn.port);
+					if (port == null) return null;
 					return new DeviceInfo { text = m.name + ": " + port.desc, position = m.transform.position, order = port.binderChannel };
 				}).Where(di => di != null).OrderBy(di => di.order);
 				
@@ -96,6 +97,7 @@ public class RobotPreview : MonoBehaviour
 					if (conn == null) return null;
 				
 					PlatformInfo .Port port = sensorPorts.Lookup(conn.port);
+					if (port == null) return null;
 					return new DeviceInfo { text = s.name + ": " + port.desc, position = s.transform.position, order = port.binderChannel };
 				}).Where(di => di != null).OrderBy(d => d.order);
 				

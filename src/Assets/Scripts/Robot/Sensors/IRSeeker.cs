@@ -55,7 +55,7 @@ public class IRSeeker : RobotSensor {
 				var proximity = Mathf.Lerp(1, 0, Math2.Square((float) distance / maxDistance));
 				for (var i = 0; i < numDirections; i++) {
 					var bearing = fieldOfView * ((i + 0.5f) / numDirections - 0.5f);
-					strengths[i] = Mathf.Lerp(proximity, 0, Mathf.Abs(bearing - angle) / bleedAngle);
+					strengths[i] += Mathf.Lerp(proximity, 0, Mathf.Abs(bearing - angle) / bleedAngle);
 				}
 			}
         }
@@ -86,7 +86,7 @@ public class IRSeeker : RobotSensor {
     private void OnDrawGizmosSelected() {
 		foreach (var hit in seenBeacons) {
             Gizmos.color = Color.Lerp(Color.magenta, Color.blue, Vector3.Distance(hit.ElementAt(0), hit.ElementAt(1)) / maxDistance);
-            Gizmos.DrawRay(hit.ElementAt(0), hit.ElementAt(1));
+            Gizmos.DrawLine(hit.ElementAt(0), hit.ElementAt(1));
         }
         foreach (var hit in occlusions) {
             Gizmos.color = Color.grey;
