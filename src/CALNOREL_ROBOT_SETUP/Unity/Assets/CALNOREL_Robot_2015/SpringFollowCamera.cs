@@ -39,15 +39,12 @@ public class SpringFollowCamera : MonoBehaviour
   
   protected Vector3 GetDesiredPosition()
   {
+    distance = Mathf.Clamp(distance - Input.GetAxis("Mouse ScrollWheel") * scrollSpeed, distanceMin, distanceMax);
+
     Vector3 distanceOffset = new Vector3(0, 1, -1).normalized * distance;
     Vector3 position = DesiredOffset + distanceOffset;
 
     return Target.position + Target.TransformDirection(position);
-  }
-
-  void Update()
-  {
-    distance = Mathf.Clamp(distance - Input.GetAxis("Mouse ScrollWheel") * scrollSpeed, distanceMin, distanceMax);
   }
 
   void FixedUpdate () 
