@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -24,6 +25,7 @@ public class DataTests : GameTest
 		Assert.Equal(new string[] { "Search and Rescue: Checkpoint 1", "Search and Rescue: Fire Out", "Search and Rescue: Master" },
 			rescue.achievements.DeRef().Select(a => a.name));
 		Assert.Equal(Achievement.Level.Mastery, rescue.achievements[2].DeRef().GetLevel());
+		Assert.Equal("Training", ((ResourceScene)new LevelInfo(rescue).scene).name);
 
 		Assert.Equal(24, PlatformInfo.Find(TPlatformType.Windows).ports.Length);
 		Desktop();
@@ -34,6 +36,28 @@ public class DataTests : GameTest
 		Assert.IsType<PositionControlAxis>(clawbot.levelsettings.driverControls[3].axes[0]);
 		Assert.NotNull(clawbot.model.Load().GetComponent<RobotControl>());
 		Assert.Equal(26, Session.current.GetAchievements().Count(a => a.description != null && a.icon != null));
+	}
+
+	// In the editor each file and folder of the resources has a .meta file beside it, which is no asset
+	[Fact]
+	public void FolderContainerHoldsOnlyItsAssets()
+	{
+		string data = Engine.DataPath;
+		Engine.DataPath = folder;
+		try
+		{
+			string robot = Directory.CreateDirectory(Path.Combine(folder, "Resources", "robots", "A")).FullName;
+			File.WriteAllText(robot + ".meta", "");
+			File.WriteAllText(Path.Combine(robot, "robot.xml"), "<robots/>");
+			File.WriteAllText(Path.Combine(robot, "robot.xml.meta"), "");
+			AssetContainer robots = AssetContainer.Load<AssetContainer>("robots");
+			Assert.Single(robots.assets);
+			Assert.Single(((AssetContainer)robots.assets[0]).assets);
+		}
+		finally
+		{
+			Engine.DataPath = data;
+		}
 	}
 
 	[Theory]

@@ -130,6 +130,27 @@ public class LibraryTests : RobotTest
 		Assert.Equal(new Vector2(10, 590), GUIUtility2.ScreenToGUIPoint(new Vector3(10, 10, 0)));
 	}
 
+	// Sequences of different lengths pair up to the shorter; a rotated box keeps all its corners; no renderers, no bounds
+	[Fact]
+	public void UnevenSequencesRotatedBoundsAndEmptyObjects()
+	{
+		Assert.Equal(new int[] { 3, -14 }, new int[] { 3, 7, 5 }.Zip(new int[] { 1, -2 }, (a, b) => a * b).ToArray());
+		Assert.Equal(3 - 14, new int[] { 3, 7 }.InnerProduct(new int[] { 1, -2, 4 }));
+		Transform turned = new GameObject("turned").transform;
+		turned.rotation = Quaternion.Euler(0, 45, 0);
+		Vector3 diagonal = new Vector3(Mathf.Sqrt(2), 1, Mathf.Sqrt(2));
+		Bounds unit = new Bounds(Vector3.zero, Vector3.one);
+		Assert.True(diagonal == turned.TransformBounds(unit).size);
+		Assert.True(diagonal == turned.InverseTransformBounds(unit).size);
+		GameObject body = new GameObject("body");
+		Assert.Equal(new Bounds(), body.CalculateLocalBounds());
+		turned.parent = body.transform;
+		turned.gameObject.AddComponent<MeshRenderer>();
+		turned.gameObject.AddComponent<MeshFilter>().sharedMesh = new Mesh();
+		turned.GetComponent<MeshFilter>().sharedMesh.bounds = unit;
+		Assert.True(diagonal == body.CalculateLocalBounds().size);
+	}
+
 	[Fact]
 	public void FiltersSmoothTheirInput()
 	{

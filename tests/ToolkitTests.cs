@@ -55,4 +55,17 @@ public class ToolkitTests : LevelTest
 		Run("click MEASURE");
 		Assert.Empty(Labels());
 	}
+
+	// A toolkit told to use another camera places waypoints under the mouse as that camera sees it
+	[Fact]
+	public void WaypointsFollowTheToolkitsCamera()
+	{
+		Play("BASIC MOVEMENT 1");
+		Toolkit toolkit = (Toolkit)Object.FindObjectOfType(typeof(Toolkit));
+		toolkit.useMainCamera = false;
+		toolkit.cameraToUse = GameObject.Find("Plan Camera").GetComponent<Camera>();
+		Run("click MEASURE", "click 400 300");
+		Assert.Equal(0f, Waypoint(0).x, 3);
+		Assert.Equal(0f, Waypoint(0).z, 3);
+	}
 }

@@ -137,7 +137,7 @@ public static class Enumerable2
 	public static IEnumerable<TResult> Zip<T,U,TResult>(this IEnumerable<T> seq1, IEnumerable<U> seq2, Func<T,U,TResult> resultSelector) {
 		using(var iter1 = seq1.GetEnumerator())
 		using(var iter2 = seq2.GetEnumerator())
-			while(false | iter1.MoveNext() | iter2.MoveNext())
+			while(iter1.MoveNext() && iter2.MoveNext())
 				yield return resultSelector(iter1.Current, iter2.Current);
 	}
 

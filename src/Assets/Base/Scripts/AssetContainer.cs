@@ -29,7 +29,7 @@ public class AssetContainer : ScriptableObject
 		AssetContainer container = CreateInstance<AssetContainer>();
 		container.assets = Directory.GetDirectories(folder).OrderBy(d => d, StringComparer.Ordinal)
 			.Select(d => (Object)LoadFolder(path + "/" + Path.GetFileName(d)))
-			.Concat(Directory.GetFiles(folder).OrderBy(f => f, StringComparer.Ordinal)
+			.Concat(Directory.GetFiles(folder).Where(f => Path.GetExtension(f) != ".meta").OrderBy(f => f, StringComparer.Ordinal)
 				.Select(f => (Object)Resources.Load<TextAsset>(path + "/" + Path.GetFileNameWithoutExtension(f))))
 			.ToArray();
 		return container;

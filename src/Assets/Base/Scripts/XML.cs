@@ -93,6 +93,7 @@ public class LevelInfo : NamedEntity
 			this.name = other.name;
 			this.desc = other.desc;
 			this.color = other.color;
+			this.requirement = other.requirement;
 		}
 
 		public override string ToString()
@@ -176,6 +177,7 @@ public class LevelInfo : NamedEntity
 			{
 				type = other.type;
 				name = other.name;
+				desc = other.desc;
 				location = new Serialization.Vector2(other.location);
 			}
 		}
@@ -221,6 +223,7 @@ public class LevelInfo : NamedEntity
     {
         name = other.name;
         description = other.description;
+        category = other.category;
         schematic = other.schematic == null ? null : new Schematic(other.schematic);
         preview = other.preview;
         documents = other.documents != null ? (DocumentRef[])other.documents.Clone() : null;
@@ -505,6 +508,11 @@ public class ResourceScene : IScene
 	public ResourceScene(string name)
 	{
 		this.name = name;
+	}
+
+	public ResourceScene(ResourceScene other)
+	{
+		name = other.name;
 	}
 
 	public override void Load()

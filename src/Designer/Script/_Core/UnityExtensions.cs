@@ -158,19 +158,17 @@ public static class UnityExtensions
 		IEnumerable<Vector3> meshPoints = go.FindComponentsInDescendents<MeshFilter> () .Where (f => {
 			MeshRenderer mr = f.GetComponent<MeshRenderer> ();
 			return mr != null && mr.enabled;
-		}) .SelectMany<MeshFilter, Vector3> (f => new Vector3[] {go.transform.InverseTransformPoint (f.transform.TransformPoint (f.sharedMesh.bounds.max)),
-			go.transform.InverseTransformPoint (f.transform.TransformPoint (f.sharedMesh.bounds.min))});
+		}) .SelectMany<MeshFilter, Vector3> (f => f.sharedMesh.bounds.Corners () .Select (c => go.transform.InverseTransformPoint (f.transform.TransformPoint (c))));
 
 		// HACK!!!
-		IEnumerable<Vector3> skinMeshPoints = go.FindComponentsInDescendents<SkinnedMeshRenderer> () .Where (r => r.enabled) .SelectMany<SkinnedMeshRenderer, Vector3> (r => new Vector3[] {go.transform.InverseTransformPoint (r.transform.TransformPoint (r.sharedMesh.bounds.max)),
-			go.transform.InverseTransformPoint (r.transform.TransformPoint (r.sharedMesh.bounds.min))});
+		IEnumerable<Vector3> skinMeshPoints = go.FindComponentsInDescendents<SkinnedMeshRenderer> () .Where (r => r.enabled) .SelectMany<SkinnedMeshRenderer, Vector3> (r => r.sharedMesh.bounds.Corners () .Select (c => go.transform.InverseTransformPoint (r.transform.TransformPoint (c))));
 
 		return meshPoints.Concat (skinMeshPoints) .EncapsulatePoints ();
 	}
 
 	public static Bounds EncapsulatePoints (this IEnumerable<Vector3> points)
 	{
-		Bounds bounds = new Bounds (points.First (), Vector3.zero);
+		Bounds bounds = new Bounds (points.FirstOrDefault (), Vector3.zero);
 		foreach (Vector3 point in points)
 			bounds.Encapsulate (point);
 		return bounds;
@@ -183,6 +181,8 @@ public static class UnityExtensions
 		
 		Bounds globalBounds = new Bounds (center, Vector3.zero);
 		globalBounds.Encapsulate (extents);
+		foreach (Vector3 corner in local.Corners ())
+			globalBounds.Encapsulate (transform.TransformPoint (corner));
 		
 		return globalBounds;
 	}
@@ -194,8 +194,17 @@ public static class UnityExtensions
 		
 		Bounds globalBounds = new Bounds (center, Vector3.zero);
 		globalBounds.Encapsulate (extents);
+		foreach (Vector3 corner in world.Corners ())
+			globalBounds.Encapsulate (transform.InverseTransformPoint (corner));
 		
 		return globalBounds;
+	}
+
+	// The eight corners of a box, which a rotation can turn into any of its new extremes
+	static IEnumerable<Vector3> Corners (this Bounds b)
+	{
+		for (int i = 0; i < 8; i++)
+			yield return new Vector3 ((i & 1) == 0 ? b.min.x : b.max.x, (i & 2) == 0 ? b.min.y : b.max.y, (i & 4) == 0 ? b.min.z : b.max.z);
 	}
 	
 	public static Bounds Encapsulate (this IEnumerable<Bounds> ba)

@@ -148,7 +148,8 @@ public class Toolkit : MonoBehaviour
         {
             if (robot == null)
             {
-                robot = GameObject.Find("BrainCube").GetComponent<ChallengeManager>().currentRobot.transform;
+                GameObject currentRobot = GameObject.Find("BrainCube").GetComponent<ChallengeManager>().currentRobot;
+                robot = currentRobot ? currentRobot.transform : null;
 
                 if (!robot)
                 {
@@ -219,7 +220,7 @@ public class Toolkit : MonoBehaviour
                         }
                         
                         label.GetComponent<GUIText>().text = string.Empty; 
-                        label.GetComponent<GUIText>().material.color = listColor[userMaxIndex % MaxWayPointsCount];
+                        label.GetComponent<GUIText>().material.color = listColor[userMaxIndex % MaxWayPointsCount % listColor.Count];
                         label.GetComponent<ObjectLabel>().cameraToUse = cam;
                         label.GetComponent<ObjectLabel>().target = obj.transform;
                         label.transform.parent = LabelsRoot;
@@ -396,16 +397,17 @@ public class Toolkit : MonoBehaviour
                 {
                     if (go.gameObject.IsVisibleFrom(cam) && IsGOALinRadius(go.transform.position))
                     {
-                        AddGoals(go.name + i++.ToString(), go);
+                        AddGoals(go.name + i.ToString(), go);
                     }
 
                 }
                 // if it should monitor object based on the signed value
                 else if (TrackObjectsinRobotsFOV && IsGOALinFOV(go.transform.position))
                 {
-                    AddGoals(go.name + i++.ToString(), go);
+                    AddGoals(go.name + i.ToString(), go);
                 }
             }//IF GO is null, Check END
+            i++;
         }// foreach goalstotrack check end
         foreach (Tape tp in GlobalVarsMeasurementToolKit._Tapes.ToList())
         {
@@ -438,7 +440,7 @@ public class Toolkit : MonoBehaviour
 
     public Vector3 getValidSpot(Vector3 mousePosition)
     {
-        Ray ray = Camera.main.ScreenPointToRay(mousePosition);
+        Ray ray = cam.ScreenPointToRay(mousePosition);
 
         int mask = 1 << _RVWOTerrainLayerIndex;
 
@@ -510,7 +512,7 @@ public class Toolkit : MonoBehaviour
             float distance = Measurements.Distance3D(tp.StartPoint.transform.position, tp.EndPoint.transform.position); distance = Mathf.Round(distance * 100) / 100;
 
             // Point Reached Condition. Move next point from the toolkit.
-            if (tp.Index == minIndex && distance < RobotReachedWayPointDistThreshHold)
+            if (tp.Type == TapeType.USER && tp.Index == minIndex && distance < RobotReachedWayPointDistThreshHold)
             {
                 IsPointReached = true;
             }
@@ -571,7 +573,7 @@ public class Toolkit : MonoBehaviour
 
     private float getDistanceFromLastPoint(Vector3 point)
     {
-        Tape tp = GlobalVarsMeasurementToolKit._Tapes.Where(rs => rs.Type == TapeType.USER).OrderBy(rs => rs.Index).FirstOrDefault();
+        Tape tp = GlobalVarsMeasurementToolKit._Tapes.Where(rs => rs.Type == TapeType.USER).OrderByDescending(rs => rs.Index).FirstOrDefault();
 
         if (tp == null)
         {
