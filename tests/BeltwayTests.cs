@@ -133,4 +133,55 @@ public class BeltwayTests : LevelTest
 			Assert.True(Printed("open: http://www.cs2n.org/competitions/" + competition + "/submit"));
 		}
 	}
+
+	// The timed levels refuse joysticks while one is plugged in, and run again once it is unplugged; the unlimited
+	// level allows them
+	[Theory]
+	[InlineData("BELTWAY - 2 MINUTES", TEmulatorState.Paused)]
+	[InlineData("BELTWAY - UNLIMITED", TEmulatorState.Running)]
+	public void TimedLevelsRefuseJoysticks(string level, TEmulatorState state)
+	{
+		Play(level);
+		Run("robotc connect", "robotc run", "joystick Logitech");
+		Assert.Equal(state, BinderData.EmulatorState);
+		Assert.Equal(state == TEmulatorState.Paused, Find(s => s.image == "noJoysticksImage") != null);
+		Run("joystick none", "robotc run");
+		// unplugged in the frame it was refused
+		Engine.JoystickNames = new string[] { "Logitech" };
+		commands.Step(1);
+		Engine.JoystickNames = new string[0];
+		Run("robotc run");
+		Assert.Equal(TEmulatorState.Running, BinderData.EmulatorState);
+	}
+
+	// On a start tile, what the claw holds is set down centred on that tile
+	[Fact]
+	public void SwitchOnTheStartTileSetsHeldBlocksOnIt()
+	{
+		Play("BELTWAY - 2 MINUTES");
+		Run("robotc connect", "robotc run");
+		Move("-0.35", "-0.6");
+		Run("robotc motor 10 100", "frames 20");
+		Move("-0.3", "-0.9");
+		Run("click switchBtnStyle", "click SWITCH");
+		Vector3 block = GameObject.Find("Red Block 2").transform.position;
+		Assert.Equal(-0.3f, block.x, 3);
+		Assert.Equal(-0.9f, block.z, 3);
+	}
+
+	// A body whose collider is on a child object is not the belt's to carry
+	[Fact]
+	public void BeltIgnoresABodyWithAChildCollider()
+	{
+		Play("BELTWAY - 2 MINUTES");
+		GameObject crate = new GameObject("Crate");
+		crate.AddComponent<Rigidbody>();
+		GameObject side = new GameObject("Side");
+		side.transform.parent = crate.transform;
+		side.AddComponent<BoxCollider>().size = new Vector3(0.05f, 0.05f, 0.05f);
+		Run("move Crate 0.45 0.03 0.9", "robotc connect", "robotc run");
+		Move("0.45", "0");
+		Run("robotc led 1 255 255 0", "frames 5", "robotc led 1 0 0 0");
+		Assert.DoesNotContain(Engine.Printed, line => line.Contains("NullReferenceException"));
+	}
 }

@@ -67,6 +67,8 @@ public class ChallengeTests : LevelTest
 		Run("click RESET ROBOT");
 		Assert.False(first);
 		AssertOn("sp1", Robot());
+		// recorded and shared as the first robot was
+		Assert.NotNull(Robot().GetComponent<RobotSerializer>());
 		Run("click MENU");
 		Assert.Equal("Menu", Scene());
 	}

@@ -109,6 +109,21 @@ public class HighriseTests : LevelTest
 		Assert.Equal(clock, Label("timerStyle"));
 	}
 
+	// On a start tile, what the claw holds is set down centred on that tile
+	[Fact]
+	public void SwitchOnTheStartTileSetsHeldBlocksOnIt()
+	{
+		Play("ROBOT SKILLS");
+		Run("robotc connect", "robotc run");
+		Move("-0.35", "-0.6");
+		Run("robotc motor 10 100", "frames 20");
+		Move("-0.3", "-0.9");
+		Run("click switchBtnStyle", "click SWITCH");
+		Vector3 block = GameObject.Find("Red Block 2").transform.position;
+		Assert.Equal(-0.3f, block.x, 3);
+		Assert.Equal(-0.9f, block.z, 3);
+	}
+
 	[Theory]
 	[InlineData(null, true, "Login to submit.")]
 	[InlineData("<score competition=\"vex-highrise-skills-2014-15\" value=\"10\"/>", true, "High score is 10")]

@@ -28,8 +28,13 @@ public class RecordingTests : LevelTest
 		Run("playback run.rec");
 		GameObject puppet = Puppet();
 		Assert.Null(puppet.GetComponentInChildren<RobotMotor>());
+		// stopped, then started again: it plays from the start
+		Playback playback = Manager().GetComponent<Playback>();
+		playback.playback = false;
+		Run("frames 1");
+		playback.playback = true;
 		Run("frames 150");
-		Assert.False(Manager().GetComponent<Playback>().playback);
+		Assert.False(playback.playback);
 		Assert.InRange(Vector3.Distance(puppet.transform.position, Robot().transform.position), 0, 0.01f);
 		Assert.InRange(Quaternion.Angle(puppet.transform.rotation, Robot().transform.rotation), 0, 1);
 		Assert.InRange(puppet.transform.Find("armMotor").GetComponent<RobotJoint>().Position, 9.9f, 10);
@@ -62,6 +67,7 @@ public class RecordingTests : LevelTest
 			new BinaryFormatter().Serialize(stream, recording);
 		Run("playback foreign.rec", "frames 10");
 		Assert.Equal(Robot().transform.position, Puppet().transform.position);
-		Assert.Contains(Engine.Printed, line => line.Contains("Unexpected type in recording"));
+		Assert.Single(Engine.Printed, line => line.Contains("Unexpected type in recording"));
+		Assert.False(Manager().GetComponent<Playback>().playback);
 	}
 }

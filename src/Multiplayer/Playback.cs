@@ -54,7 +54,7 @@ public class Playback : MonoBehaviour {
 			return;
 		}
 		StartCoroutine("PlayRecording");
-		playback = true;
+		playback = isPlayback;
 	}
 	
 	public void StopRecording() {
@@ -62,6 +62,7 @@ public class Playback : MonoBehaviour {
 			return;
 		}
 		StopCoroutine("PlayRecording");
+		isPlayback = false;
 		playback = false;
 	}
 	

@@ -177,6 +177,10 @@ public class BeltwayGame : MonoBehaviour
 
 
         }
+        else
+        {
+            joysticksDenied = false;
+        }
 
         if (!unlimited)
         {
@@ -428,7 +432,7 @@ public class BeltwayGame : MonoBehaviour
 						
 						var tileBelowRobot = Array.FindIndex(baseTiles, t => t.bounds.Contains(robot.position));
 						
-						var itemPosition = (Vector3.forward * spawnPayload.Sum(p => p.collider.bounds.size.z))/2;
+						var itemPosition = (tileBelowRobot < 0 ? robot.position : baseTiles[tileBelowRobot].bounds.center) - (Vector3.forward * spawnPayload.Sum(p => p.collider.bounds.size.z))/2;
 						
 						foreach(var p in spawnPayload)
 						{
@@ -465,7 +469,7 @@ public class BeltwayGame : MonoBehaviour
             }, GUIContent.none, switchWndStyle);
         }
 
-        if (joysticksDenied || Input.GetJoystickNames().Length > 0)
+        if (joysticksDenied || (Input.GetJoystickNames().Length > 0 && !joyOverride))
         {
             RobotCControl.PauseProgram();
 

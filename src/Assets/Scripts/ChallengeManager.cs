@@ -157,6 +157,7 @@ public class ChallengeManager : MonoBehaviour {
             GameObject.Destroy(currentRobot);
         }
         currentRobot = ChallengeStart.SpawnRobot();
+        currentRobot.AddComponent<RobotSerializer>();
         if (RobotLoaded != null) RobotLoaded(currentRobot.transform);
     }
     
@@ -166,6 +167,7 @@ public class ChallengeManager : MonoBehaviour {
         } else {
             GameObject.Destroy(currentRobot);
             currentRobot = ChallengeStart.SpawnRobot(currentRobot.transform);
+            currentRobot.AddComponent<RobotSerializer>();
             if (RobotLoaded != null) RobotLoaded(currentRobot.transform);
         }
     }

@@ -338,7 +338,7 @@ public class HighriseGame : MonoBehaviour {
 				spawnPayload = items.SelectMany(g => g.Held).ToList();
 
 				int index=Array.FindIndex(baseTiles, t=>t.bounds.Contains(robot.position));
-				Vector3 start=Vector3.forward*spawnPayload.Sum(p=>p.collider.bounds.size.z)/2,
+				Vector3 start=(index<0?robot.position:baseTiles[index].bounds.center)-Vector3.forward*spawnPayload.Sum(p=>p.collider.bounds.size.z)/2,
 						itemOffset;
 				foreach(Rigidbody p in spawnPayload){
 					itemOffset=Vector3.forward*p.collider.bounds.extents.z;

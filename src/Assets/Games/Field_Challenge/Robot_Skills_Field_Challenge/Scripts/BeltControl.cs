@@ -143,11 +143,13 @@ public class BeltControl : MonoBehaviour
 		 	case "yellow":
 		 		manualSet = true;
 		 		currentStopZoneID = 6;
+		 		prevID = -1;
 		 		Messenger.Instance.BroadCastMessageX( new MessagePacket(MessengerEventType.Belt_On, -0.8f) );
 		 		break;
 		 	case "violet":
 		 		manualSet = true;
 		 		currentStopZoneID = 6;
+		 		prevID = -1;
 		 		Messenger.Instance.BroadCastMessageX( new MessagePacket(MessengerEventType.Belt_On, 0.8f) );
 		 		break;
 			case "none":

@@ -62,7 +62,7 @@ public class BeltLogicHandler : RobotCollisionBehaviour
 				objToMove.Add(c.transform.root.rigidbody);
 			}		
 		}
-		else
+		else if(c.transform.rigidbody != null)
 		{
 			cubeToMove.Add(c.transform.rigidbody);
 		}
