@@ -224,7 +224,8 @@ public class Commands
 		Recorder recorder = brain.GetComponent<Recorder>();
 		if (file == "stop")
 		{
-			recorder.record = false;
+			if (recorder != null)
+				recorder.record = false;
 			return;
 		}
 		if (recorder == null)

@@ -50,7 +50,7 @@ public class Recorder : MonoBehaviour {
 		}
 		CancelInvoke("AddEntry");
 		try {
-			using (FileStream stream = File.OpenWrite(filename)) {
+			using (FileStream stream = File.Create(filename)) {
 				serializer.Serialize(stream, recording);
 			}
 		} catch (System.Exception e) {

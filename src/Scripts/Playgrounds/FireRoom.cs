@@ -62,7 +62,8 @@ public class FireRoom : RobotCollisionBehaviour
 				
 			} 
 		}
-		if (HasRobotCollision() && waitTime > targetWaitTime) {
+		if (HasRobotCollision() && waitTime > targetWaitTime && !once) {
+			once = true;
 			if (winAfterDestroy){
 				activateCheckPoint.active = true;
 				((ChallengeManager)FindObjectOfType(typeof(ChallengeManager))).Checkpoint(slug);

@@ -22,9 +22,15 @@ public class LEDCheckColor : RobotCollisionBehaviour
 
 	void OnTriggerEnter ( Collider c )
 	{
-				if (IsRobotCollision ( c ))
+				if (CollisionEnterIsRobot ( c ))
 				inside = true;
 		}
+
+	void OnTriggerExit ( Collider c )
+	{
+		if (CollisionExitIsEndRobot ( c ))
+			inside = false;
+	}
 
 
 }

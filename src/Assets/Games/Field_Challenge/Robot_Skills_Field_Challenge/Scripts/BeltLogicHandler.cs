@@ -214,11 +214,17 @@ public class BeltLogicHandler : RobotCollisionBehaviour
 
 			if(objToMove.Count >= 1)
 			{
+				foreach(Rigidbody target in objToMove)
+				{
+					target.constraints = RigidbodyConstraints.None; 
+				}
 				objToMove.Clear();
 
 				GameObject restart = (GameObject)Instantiate(gameObject, transform.position, transform.rotation);
 				restart.name = gameObject.name;
 				restart.transform.parent = transform.parent;
+				Messenger.Instance.UnSubscribe(OnMessageRecieved);
+				cm.RobotLoaded -= OnRobotLoaded;
 				Destroy(gameObject);
 			}
 		}
