@@ -347,7 +347,8 @@ public class Menu2: MonoBehaviour
 			
 					
 		}
-		GUILayout.EndVertical();
+		if (trainingTables.Count() > 4)
+			GUILayout.EndVertical();
 		GUILayout.EndVertical();
 		GUILayout.EndHorizontal();
 		
@@ -404,7 +405,7 @@ public class Menu2: MonoBehaviour
 			
 			
 		}
-		if (highRiseTables.Count() >= 4)
+		if (highRiseTables.Count() > 4)
 			GUILayout.EndVertical();
 		GUILayout.EndVertical();
 		GUILayout.EndHorizontal();
@@ -429,11 +430,12 @@ public class Menu2: MonoBehaviour
 		RobotPreview.enabled = false;
 		PreviewCamera.enabled = false;
 		background.texture = backgroungTextures[3];
+		LevelInfo.current = beltWayTables[0];
 		GUILayout.BeginArea(selectRobotButtonRec);
 		GUILayout.Label("HIGHRISE BELTWAY",robotTabChooseTitle );			
 		
 		GUILayout.Space (10);
-		GUILayout.Label(highRiseTables[0].description, beltwayDescriptStyle );
+		GUILayout.Label(beltWayTables[0].description, beltwayDescriptStyle );
 		
 		GUILayout.EndArea();
 		

@@ -80,6 +80,29 @@ public class MenuTests : GameTest
 		AssertChosen("Highrise", "Omniplow IQ", "CS2N COMPETITION", "sp1");
 	}
 
+	[Fact]
+	public void Menu2BeltwayTabPlaysTheBeltway()
+	{
+		BinderData.PlatformType = TPlatformType.PC;
+		Load("Menu2");
+		Run("click beltwayButton", "click startButton");
+		AssertChosen("Beltway", "Clampbot IQ", "BELTWAY - UNLIMITED", "sp1");
+	}
+
+	[Fact]
+	public void LevelOpensNoTutorialForAUserWhoHasSeenIt()
+	{
+		File.WriteAllText(Path.Combine(folder, "accounts.xml"), "<accounts><user name=\"ann\" password=\"pw\" first=\"Ann\" last=\"Lee\">"
+			+ "<variable name=\"SeenTutorial Tutorial-sp1\" value=\"1\"/></user></accounts>");
+		Session.current = new LocalSession();
+		Session.current.Login("ann", "pw", result => Assert.Equal(LoginResult.SUCCESS, result));
+		Desktop();
+		Load("Menu");
+		Run("click TRAINING", "click BASIC MOVEMENT 1", "click playButton");
+		Assert.Equal("Training", Scenes.Names[Application.loadedLevel]);
+		Assert.Null(Find(s => s.style == "CloseButton"));
+	}
+
 	[Theory]
 	[InlineData("MenuClassic", TPlatformType.PC, TPlatformType.Windows)]
 	[InlineData("MenuClassic", TPlatformType.desktop, null)]

@@ -67,7 +67,7 @@ public class BeltwayMenuX : MonoBehaviour
             if (i == (j * 4))
                 j++;
         }
-        if (beltwayTables.Count() >= 4)
+        if (beltwayTables.Count() > 4)
             GUILayout.EndVertical();
         GUILayout.EndVertical();
         GUILayout.EndHorizontal();

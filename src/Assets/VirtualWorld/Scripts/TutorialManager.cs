@@ -5,7 +5,7 @@ public class TutorialManager : MonoBehaviour
 {
 	private static bool hasSeen = false;
 	
-	private bool show = true;
+	private bool show = false;
 	public Rect TutorialWindowRect;
 	public Rect TutorialWindowAreaRect;
 	public Rect TutorialNavigationRect;

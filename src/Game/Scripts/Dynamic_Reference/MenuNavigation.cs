@@ -151,7 +151,7 @@ public class MenuNavigation : MonoBehaviour
 			RobotPreviewObject.GetComponent<RobotPreview>().enabled = true;
 			PreviewCameraObject.GetComponent<Camera>().enabled = true;
 		 }
-		else if (GUILayout.Button(GUIContent.none, chooseRobotButtonActive))
+		else if (bRobotPageActive && GUILayout.Button(GUIContent.none, chooseRobotButtonActive))
 		{
 		}
 	    GUI.Label(new Rect(0,0,197,44), RobotInfo.current.name.ToUpper(), whiteLabelTextStyle);	
@@ -170,7 +170,7 @@ public class MenuNavigation : MonoBehaviour
 			RobotPreviewObject.GetComponent<RobotPreview>().enabled = false;
 			PreviewCameraObject.GetComponent<Camera>().enabled = false;
 		}
-		else if (GUILayout.Button(new GUIContent(string.Empty,string.Empty), chooseGameModeButtonActive))
+		else if (bGameModePageActive && GUILayout.Button(new GUIContent(string.Empty,string.Empty), chooseGameModeButtonActive))
 		{
 		}
 	    GUI.Label(new Rect(0,0,197,44), LevelInfo.current.name, whiteLabelTextStyle);	   
@@ -194,7 +194,7 @@ public class MenuNavigation : MonoBehaviour
 			RobotPreviewObject.GetComponent<RobotPreview>().enabled = false;
 			PreviewCameraObject.GetComponent<Camera>().enabled = false;
 		}
-		else if (GUILayout.Button(new GUIContent(string.Empty,string.Empty), chooseStartPointButtonActive))
+		else if (bStartPointPageActive && GUILayout.Button(new GUIContent(string.Empty,string.Empty), chooseStartPointButtonActive))
 		{
 		}
 	    GUI.Label(new Rect(0,0,197,44), startingPointLabel, whiteLabelTextStyle);	       

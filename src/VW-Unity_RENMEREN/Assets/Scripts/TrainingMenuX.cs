@@ -83,7 +83,8 @@ public class TrainingMenuX : MonoBehaviour
         	}
         }
         
-        GUILayout.EndVertical();
+        if (trainingTables.Count() > 5)
+            GUILayout.EndVertical();
         GUILayout.EndVertical();
                 
         //spacing box

@@ -63,7 +63,7 @@ public class HighriseMenuX : MonoBehaviour {
 				}
 				if(i==4*j){ j++; }
 			}
-			if(highriseTables.Count()>=4){ GUILayout.EndVertical(); }
+			if(highriseTables.Count()>4){ GUILayout.EndVertical(); }
 			GUILayout.EndVertical ();
 
 			GUILayout.EndHorizontal ();
