@@ -46,6 +46,26 @@ public class LibraryTests : RobotTest
 		Assert.Equal("c", laidCell);
 	}
 
+	// Text and password fields without a style take the skin's text field
+	[Fact]
+	public void TextFieldsWithoutAStyleTakeTheSkins()
+	{
+		string[] texts = new string[] { "", "", "", "" };
+		new GameObject("Widgets").AddComponent<Widgets>().draw = delegate
+		{
+			texts[0] = GUI2.TextField(new Rect(0, 0, 100, 20), texts[0]);
+			texts[1] = GUI2.PasswordField(new Rect(0, 30, 100, 20), texts[1], '*');
+			GUILayout.BeginArea(new Rect(200, 0, 100, 100));
+			texts[2] = GUILayout2.TextField(texts[2]);
+			texts[3] = GUILayout2.PasswordField(texts[3], '*');
+			GUILayout.EndArea();
+		};
+		commands.Step(1);
+		Run("click 5 5", "type a", "click 5 35", "type b", "click 205 5", "type c", "click 205 25", "type d");
+		Assert.Equal(new string[] { "a", "b", "c", "d" }, texts);
+		Assert.Equal(4, Engine.Screen.Count(s => s.style == "textfield"));
+	}
+
 	// MaxBy, MaxIndex, Expand and the signed angle answer through InputController and IRSeeker, IndexOf through ListToolbar
 	[Fact]
 	public void Enumerable2Results()

@@ -119,6 +119,7 @@ public class SignInTests : GameTest
 		Assert.IsType<LocalSession>(Session.current);
 		Assert.Equal("Ann Lee", Session.current.GetUserFullName());
 		Assert.Equal("Menu", Scene());
+		Assert.DoesNotContain("\"pw\"", File.ReadAllText(Path.Combine(folder, "accounts.xml")));
 	}
 
 	[Fact]

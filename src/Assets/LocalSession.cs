@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Xml.Linq;
 
 // Accounts of this computer, in accounts.xml under the persistent folder.
@@ -23,7 +24,8 @@ public class LocalSession : Session
 			XDocument accounts = Load();
 			if (accounts.Root.Elements("user").Any(u => (string)u.Attribute("name") == username))
 				return LoginResult.ERROR_SEARCH;
-			accounts.Root.Add(new XElement("user", new XAttribute("name", username), new XAttribute("password", password),
+			accounts.Root.Add(new XElement("user", new XAttribute("name", username),
+				new XAttribute("hash", Hash(password, RandomNumberGenerator.GetBytes(16))),
 				new XAttribute("section", section), new XAttribute("first", first), new XAttribute("last", last)));
 			accounts.Save(file);
 			return LoginResult.SUCCESS;

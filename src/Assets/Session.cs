@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using UnityEngine;
@@ -37,8 +38,22 @@ public abstract class Session
 
 	protected LoginResult SignIn(string username, string password) {
 		user = Load().Root.Elements("user").FirstOrDefault(u =>
-			(string)u.Attribute("name") == username && (string)u.Attribute("password") == password);
+			(string)u.Attribute("name") == username && Matches(u, password));
 		return user != null ? LoginResult.SUCCESS : LoginResult.ERROR_SEARCH;
+	}
+
+	// A user's password: its salted hash ("salt:hash", see Hash) where the file keeps one, else as written.
+	static bool Matches(XElement u, string password) {
+		string hash = (string)u.Attribute("hash");
+		if (hash == null)
+			return (string)u.Attribute("password") == password;
+		return Hash(password, Convert.FromBase64String(hash.Split(':')[0])) == hash;
+	}
+
+	// PBKDF2 of the password with that salt, as "salt:hash" in base64.
+	protected static string Hash(string password, byte[] salt) {
+		return Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(
+			Rfc2898DeriveBytes.Pbkdf2(password, salt, 600000, HashAlgorithmName.SHA256, 32));
 	}
 
 	public bool IsOnline() {

@@ -17,16 +17,16 @@ public static class GUI2
 	
 	public static string TextField(Rect bounds, string text, GUIStyle style = null)
 	{
-		var realStyle = (style != null) ? style : GUI.skin.FindStyle("text field");
+		var realStyle = (style != null) ? style : GUI.skin.FindStyle("textfield");
 		GUI.skin.settings.cursorColor = realStyle.normal.textColor;
-		return GUI.TextField(bounds, text, style);
+		return GUI.TextField(bounds, text, realStyle);
 	}
 	
 	public static string PasswordField(Rect bounds, string text, char maskChar, GUIStyle style = null)
 	{
-		var realStyle = (style != null) ? style : GUI.skin.FindStyle("text field");
+		var realStyle = (style != null) ? style : GUI.skin.FindStyle("textfield");
 		GUI.skin.settings.cursorColor = realStyle.normal.textColor;
-		return GUI.PasswordField(bounds, text, maskChar, style);
+		return GUI.PasswordField(bounds, text, maskChar, realStyle);
 	}
 	
 	public static bool Button(Rect bounds, GUIContent caption, GUIStyle style = null)

@@ -7,16 +7,16 @@ public static class GUILayout2
 {
 	public static string TextField(string text, GUIStyle style = null)
 	{
-		var realStyle = (style != null) ? style : GUI.skin.FindStyle("text field");
+		var realStyle = (style != null) ? style : GUI.skin.FindStyle("textfield");
 		GUI.skin.settings.cursorColor = realStyle.normal.textColor;
-		return GUILayout.TextField(text, style);
+		return GUILayout.TextField(text, realStyle);
 	}
 	
 	public static string PasswordField(string text, char maskChar, GUIStyle style = null)
 	{
-		var realStyle = (style != null) ? style : GUI.skin.FindStyle("text field");
+		var realStyle = (style != null) ? style : GUI.skin.FindStyle("textfield");
 		GUI.skin.settings.cursorColor = realStyle.normal.textColor;
-		return GUILayout.PasswordField(text, maskChar, style);
+		return GUILayout.PasswordField(text, maskChar, realStyle);
 	}
 	
 	public static bool Button(GUIContent caption, GUIStyle style = null)

@@ -9,11 +9,11 @@ public class ResetSimulationController : MonoBehaviour
 		cm = (ChallengeManager)FindObjectOfType(typeof(ChallengeManager));
 	}
 
-	void FixedUpdate() 
+	void Update() 
 	{
 		if (Input.GetButtonDown("Start"))
 		{
-			if (BinderData.EmulatorState == TEmulatorState.PAUSED)
+			if (BinderData.EmulatorState == TEmulatorState.Paused)
 			{
 				RobotCControl.StartProgram();
 			}
