@@ -166,15 +166,7 @@ public class BeltwayTests : LevelTest
 	[Fact]
 	public void SwitchOnTheStartTileSetsHeldBlocksOnIt()
 	{
-		Play("BELTWAY - 2 MINUTES");
-		Run("robotc connect", "robotc run");
-		Move("-0.35", "-0.6");
-		Run("robotc motor 10 100", "frames 20");
-		Move("-0.3", "-0.9");
-		Run("click switchBtnStyle", "click SWITCH");
-		Vector3 block = GameObject.Find("Red Block 2").transform.position;
-		Assert.Equal(-0.3f, block.x, 3);
-		Assert.Equal(-0.9f, block.z, 3);
+		SwitchHoldingABlockOnTheStartTile("BELTWAY - 2 MINUTES");
 	}
 
 	// A body whose collider is on a child object is not the belt's to carry

@@ -113,15 +113,7 @@ public class HighriseTests : LevelTest
 	[Fact]
 	public void SwitchOnTheStartTileSetsHeldBlocksOnIt()
 	{
-		Play("ROBOT SKILLS");
-		Run("robotc connect", "robotc run");
-		Move("-0.35", "-0.6");
-		Run("robotc motor 10 100", "frames 20");
-		Move("-0.3", "-0.9");
-		Run("click switchBtnStyle", "click SWITCH");
-		Vector3 block = GameObject.Find("Red Block 2").transform.position;
-		Assert.Equal(-0.3f, block.x, 3);
-		Assert.Equal(-0.9f, block.z, 3);
+		SwitchHoldingABlockOnTheStartTile("ROBOT SKILLS");
 	}
 
 	[Theory]

@@ -75,4 +75,18 @@ public abstract class LevelTest : GameTest
 			Run("click switchBtnStyle", "click SWITCH");
 		}
 	}
+
+	// The claw takes Red Block 2, the robot goes onto sp1's tile and is switched: the block is set down centred on that tile
+	protected void SwitchHoldingABlockOnTheStartTile(string level)
+	{
+		Play(level);
+		Run("robotc connect", "robotc run");
+		Move("-0.35", "-0.6");
+		Run("robotc motor 10 100", "frames 20");
+		Move("-0.3", "-0.9");
+		Run("click switchBtnStyle", "click SWITCH");
+		Vector3 block = GameObject.Find("Red Block 2").transform.position;
+		Assert.Equal(-0.3f, block.x, 3);
+		Assert.Equal(-0.9f, block.z, 3);
+	}
 }
