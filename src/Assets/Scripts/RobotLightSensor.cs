@@ -17,7 +17,7 @@ public class RobotLightSensor : RobotDevice
 
   private void Awake()
   {
-    if ((bool) ((UnityEngine.Object) this.light))
+    if (this.light)
       this.light.enabled = false;
     this.camera.clearFlags = CameraClearFlags.SolidColor;
     this.camera.backgroundColor = this.backgroundColor;
@@ -31,95 +31,95 @@ public class RobotLightSensor : RobotDevice
 
   private void Reset()
   {
-    this.sensorElements = ((IEnumerable<RobotLightSensorElement>) this.gameObject.FindComponentsInDescendents<RobotLightSensorElement>()).ToArray<RobotLightSensorElement>();
-    if ((bool) ((UnityEngine.Object) this.camera))
+    this.sensorElements = this.gameObject.FindComponentsInDescendents<RobotLightSensorElement>().ToArray();
+    if (this.camera)
     {
       this.camera.clearFlags = CameraClearFlags.SolidColor;
       this.camera.backgroundColor = Color.black;
       this.camera.enabled = false;
     }
-    if (!(bool) ((UnityEngine.Object) this.light))
+    if (!this.light)
       return;
     this.light.enabled = false;
   }
 
   private void Update()
   {
-    if ((bool) ((UnityEngine.Object) this.light))
+    if (this.light)
       this.light.enabled = false;
-    RenderTexture temporary1 = RenderTexture.GetTemporary(RobotLightSensor.cameraResolution.width, RobotLightSensor.cameraResolution.height);
+    RenderTexture ambientTexture = RenderTexture.GetTemporary(RobotLightSensor.cameraResolution.width, RobotLightSensor.cameraResolution.height);
     try
     {
-      this.camera.targetTexture = temporary1;
+      this.camera.targetTexture = ambientTexture;
       this.camera.Render();
-      RenderTexture.active = temporary1;
-      this.tex2D.ReadPixels(new Rect((float) (temporary1.width - this.tex2D.width), (float) (temporary1.height - this.tex2D.height), (float) this.tex2D.width, (float) this.tex2D.height), 0, 0, false);
+      RenderTexture.active = ambientTexture;
+      this.tex2D.ReadPixels(new Rect(ambientTexture.width - this.tex2D.width, ambientTexture.height - this.tex2D.height, this.tex2D.width, this.tex2D.height), 0, 0, false);
       this.tex2D.Apply();
-      RenderTexture.active = (RenderTexture) null;
+      RenderTexture.active = null;
     }
     finally
     {
-      this.camera.targetTexture = (RenderTexture) null;
-      RenderTexture.ReleaseTemporary(temporary1);
+      this.camera.targetTexture = null;
+      RenderTexture.ReleaseTemporary(ambientTexture);
     }
-    Color[] pixels1 = this.tex2D.GetPixels();
+    Color[] pixels = this.tex2D.GetPixels();
     int width = this.tex2D.width;
-    int num1 = width / this.sensorElements.Length;
+    int elementWidth = width / this.sensorElements.Length;
     int height = this.tex2D.height;
-    for (int index1 = 0; index1 < this.sensorElements.Length; ++index1)
+    for (int element = 0; element < this.sensorElements.Length; ++element)
     {
-      float num2 = 0.0f;
-      for (int index2 = 0; index2 < height; ++index2)
+      float ambientSum = 0.0f;
+      for (int row = 0; row < height; ++row)
       {
-        int num3 = index2 * width + index1 * num1;
-        for (int index3 = 0; index3 < num1; ++index3)
-          num2 += pixels1[num3 + index3].grayscale;
+        int rowStart = row * width + element * elementWidth;
+        for (int column = 0; column < elementWidth; ++column)
+          ambientSum += pixels[rowStart + column].grayscale;
       }
-      this.sensorElements[index1].ambientLightValue = num2 / (float) (num1 * height);
+      this.sensorElements[element].ambientLightValue = ambientSum / (float) (elementWidth * height);
     }
-    if ((bool) ((UnityEngine.Object) this.light))
+    if (this.light)
     {
       this.light.enabled = true;
-      RenderTexture temporary2 = RenderTexture.GetTemporary(RobotLightSensor.cameraResolution.width, RobotLightSensor.cameraResolution.height);
+      RenderTexture activeTexture = RenderTexture.GetTemporary(RobotLightSensor.cameraResolution.width, RobotLightSensor.cameraResolution.height);
       try
       {
-        this.camera.targetTexture = temporary2;
+        this.camera.targetTexture = activeTexture;
         this.camera.Render();
-        RenderTexture.active = temporary2;
-        this.tex2D.ReadPixels(new Rect((float) (temporary2.width - this.tex2D.width), (float) (temporary2.height - this.tex2D.height), (float) this.tex2D.width, (float) this.tex2D.height), 0, 0, false);
+        RenderTexture.active = activeTexture;
+        this.tex2D.ReadPixels(new Rect(activeTexture.width - this.tex2D.width, activeTexture.height - this.tex2D.height, this.tex2D.width, this.tex2D.height), 0, 0, false);
         this.tex2D.Apply();
-        RenderTexture.active = (RenderTexture) null;
+        RenderTexture.active = null;
       }
       finally
       {
-        this.camera.targetTexture = (RenderTexture) null;
-        RenderTexture.ReleaseTemporary(temporary2);
+        this.camera.targetTexture = null;
+        RenderTexture.ReleaseTemporary(activeTexture);
       }
-      pixels1 = this.tex2D.GetPixels();
+      pixels = this.tex2D.GetPixels();
     }
-    for (int index1 = 0; index1 < this.sensorElements.Length; ++index1)
+    for (int element = 0; element < this.sensorElements.Length; ++element)
     {
-      float num2 = 0.0f;
-      float num3 = 0.0f;
-      float num4 = 0.0f;
-      float num5 = 0.0f;
-      for (int index2 = 0; index2 < height; ++index2)
+      float activeSum = 0.0f;
+      float redSum = 0.0f;
+      float greenSum = 0.0f;
+      float blueSum = 0.0f;
+      for (int row = 0; row < height; ++row)
       {
-        int num6 = index2 * width + index1 * num1;
-        for (int index3 = 0; index3 < num1; ++index3)
+        int rowStart = row * width + element * elementWidth;
+        for (int column = 0; column < elementWidth; ++column)
         {
-          num2 += pixels1[num6 + index3].grayscale;
-          num3 += pixels1[num6 + index3].r;
-          num4 += pixels1[num6 + index3].g;
-          num5 += pixels1[num6 + index3].b;
+          activeSum += pixels[rowStart + column].grayscale;
+          redSum += pixels[rowStart + column].r;
+          greenSum += pixels[rowStart + column].g;
+          blueSum += pixels[rowStart + column].b;
         }
       }
-      this.sensorElements[index1].activeLightValue = num2 / (float) (num1 * height);
-      this.sensorElements[index1].redValue = num3 / (float) (num1 * height);
-      this.sensorElements[index1].greenValue = num4 / (float) (num1 * height);
-      this.sensorElements[index1].blueValue = num5 / (float) (num1 * height);
+      this.sensorElements[element].activeLightValue = activeSum / (float) (elementWidth * height);
+      this.sensorElements[element].redValue = redSum / (float) (elementWidth * height);
+      this.sensorElements[element].greenValue = greenSum / (float) (elementWidth * height);
+      this.sensorElements[element].blueValue = blueSum / (float) (elementWidth * height);
     }
-    if (!(bool) ((UnityEngine.Object) this.light))
+    if (!this.light)
       return;
     this.light.enabled = false;
   }
