@@ -42,32 +42,32 @@ public class RobotMotor : PositionedDevice
     RobotInfo.Motor motor = ExtensionsForNamedEntity.Lookup<RobotInfo.Motor>(RobotInfo.current.motors, this.name);
     if (motor == null)
     {
-      Debug.LogWarning((object) ("Could not find configuration for motor " + this.name));
-      this.binderChannel = (BinderData.Motor) null;
+      Debug.LogWarning("Could not find configuration for motor " + this.name);
+      this.binderChannel = null;
       this.enabled = false;
     }
     else
     {
-      RobotInfo.Device.Connection connection = Enumerable.FirstOrDefault<RobotInfo.Device.Connection>(Enumerable.Where<RobotInfo.Device.Connection>((IEnumerable<RobotInfo.Device.Connection>) motor.connections, (Func<RobotInfo.Device.Connection, bool>) (c => c.platform == PlatformInfo.current.id)));
+      RobotInfo.Device.Connection connection = motor.connections.Where(c => c.platform == PlatformInfo.current.id).FirstOrDefault();
       if (connection == null)
       {
-        Debug.LogWarning((object) ("No active connection under current platform for motor " + this.name));
-        this.binderChannel = (BinderData.Motor) null;
+        Debug.LogWarning("No active connection under current platform for motor " + this.name);
+        this.binderChannel = null;
         this.enabled = false;
       }
       else
       {
-        PlatformInfo.Port port = ExtensionsForNamedEntity.Lookup<PlatformInfo.Port>(Enumerable.Where<PlatformInfo.Port>((IEnumerable<PlatformInfo.Port>) PlatformInfo.current.ports, (Func<PlatformInfo.Port, bool>) (p => p.type == RobotInfo.Device.Type.motor)), connection.port);
-        int binderChannel = port == null ? -1 : port.binderChannel;
-        if (binderChannel < 0)
+        PlatformInfo.Port port = PlatformInfo.current.ports.Where(p => p.type == RobotInfo.Device.Type.motor).Lookup(connection.port);
+        int channelIndex = port == null ? -1 : port.binderChannel;
+        if (channelIndex < 0)
         {
-          Debug.LogWarning((object) ("No associated Binder channel for motor " + this.name));
-          this.binderChannel = (BinderData.Motor) null;
+          Debug.LogWarning("No associated Binder channel for motor " + this.name);
+          this.binderChannel = null;
           this.enabled = false;
         }
         else
         {
-          this.binderChannel = new BinderData.Motor(binderChannel);
+          this.binderChannel = new BinderData.Motor(channelIndex);
           this.binderChannel.EncoderChannel = -1;
         }
       }
@@ -165,20 +165,20 @@ public class RobotMotor : PositionedDevice
       return;
     if (RobotCControl.state == TEmulatorState.eRun)
       this.ApplyBinderCommand();
-    BinderData.Encoder encoder = (BinderData.Encoder) null;
-    TMotorBrakeModes tmotorBrakeModes = TMotorBrakeModes.eCoast;
+    BinderData.Encoder encoder = null;
+    TMotorBrakeModes brakeMode = TMotorBrakeModes.eCoast;
     if (this.binderChannel != null)
     {
-      tmotorBrakeModes = this.binderChannel.Brake;
+      brakeMode = this.binderChannel.Brake;
       encoder = this.binderChannel.Encoder;
     }
-    if (tmotorBrakeModes == TMotorBrakeModes.eHold && encoder == null)
-      tmotorBrakeModes = TMotorBrakeModes.eCoast;
-    bool isBraking = this.isBraking;
+    if (brakeMode == TMotorBrakeModes.eHold && encoder == null)
+      brakeMode = TMotorBrakeModes.eCoast;
+    bool wasBraking = this.isBraking;
     this.isBraking = this.numCommands == 0;
     if (this.isBraking)
     {
-      switch (tmotorBrakeModes)
+      switch (brakeMode)
       {
         case TMotorBrakeModes.eFloat:
         default:
@@ -186,12 +186,12 @@ public class RobotMotor : PositionedDevice
           this.prevCommand = 0.0f;
           break;
         case TMotorBrakeModes.eCoast:
-          this.RunMotor(0.0f, this.brakingTorque * Mathf.Clamp01(Mathf.Abs(((IEnumerable<RobotJoint>) this.drivenJoints).Average<RobotJoint>((Func<RobotJoint, float>) (j => j.Velocity))) / this.maxSpeed));
+          this.RunMotor(0.0f, this.brakingTorque * Mathf.Clamp01(Mathf.Abs(this.drivenJoints.Average(j => j.Velocity)) / this.maxSpeed));
           this.accumError = 0.0f;
           this.prevCommand = 0.0f;
           break;
         case TMotorBrakeModes.eHold:
-          if (!isBraking)
+          if (!wasBraking)
             this.brakeTime = Time.fixedTime;
           if ((double) Time.fixedTime < (double) this.brakeTime + 0.200000002980232)
           {
@@ -201,15 +201,15 @@ public class RobotMotor : PositionedDevice
             this.prevCommand = 0.0f;
             break;
           }
-          float num1 = this.holdPosition - (float) encoder.Position.Value;
-          this.accumError += num1 * Time.fixedDeltaTime;
-          float num2 = (num1 - this.prevError) / Time.fixedDeltaTime;
-          this.prevError = num1;
-          if ((double) Mathf.Abs(this.accumError) > (double) this.accumBound)
+          float error = this.holdPosition - (float) encoder.Position.Value;
+          this.accumError += error * Time.fixedDeltaTime;
+          float derivative = (error - this.prevError) / Time.fixedDeltaTime;
+          this.prevError = error;
+          if (Mathf.Abs(this.accumError) > this.accumBound)
             this.accumError = Mathf.Sign(this.accumError) * this.accumBound;
-          this.P = this.kP * num1;
+          this.P = this.kP * error;
           this.I = this.kI * this.accumError;
-          this.D = this.kD * num2;
+          this.D = this.kD * derivative;
           if ((double) Mathf.Abs(this.I) > 0.00999999977648258)
           {
             this.command = this.P + this.I + this.D;
@@ -241,7 +241,7 @@ public class RobotMotor : PositionedDevice
     {
       case TBinderMotorMode.eMotorPower:
       default:
-        if ((double) Mathf.Abs(this.command) < (double) this.deadband)
+        if (Mathf.Abs(this.command) < this.deadband)
         {
           this.command = 0.0f;
           return;
@@ -249,23 +249,23 @@ public class RobotMotor : PositionedDevice
         this.accumError = 0.0f;
         break;
       case TBinderMotorMode.eRunToPosition:
-        float setPoint1 = (float) this.binderChannel.SetPoint;
-        float num1 = encoder != null ? (float) encoder.Position.Value : this.Position;
-        float num2 = setPoint1 - num1;
-        this.accumError += num2 * Time.fixedDeltaTime;
-        float num3 = (num2 - this.prevError) / Time.fixedDeltaTime;
-        this.prevError = num2;
-        if ((double) Mathf.Abs(this.accumError) > (double) this.accumBound)
+        float targetPosition = (float) this.binderChannel.SetPoint;
+        float position = encoder != null ? (float) encoder.Position.Value : this.Position;
+        float positionError = targetPosition - position;
+        this.accumError += positionError * Time.fixedDeltaTime;
+        float derivative = (positionError - this.prevError) / Time.fixedDeltaTime;
+        this.prevError = positionError;
+        if (Mathf.Abs(this.accumError) > this.accumBound)
           this.accumError = Mathf.Sign(this.accumError) * this.accumBound;
-        this.P = this.kP * num2;
+        this.P = this.kP * positionError;
         this.I = this.kI * this.accumError;
-        this.D = this.kD * num3;
+        this.D = this.kD * derivative;
         this.command = this.P + this.I + this.D;
         this.command = Mathf.Clamp(this.command, (float) -Mathf.Abs(this.binderChannel.Command) / (float) sbyte.MaxValue, (float) Mathf.Abs(this.binderChannel.Command) / (float) sbyte.MaxValue);
         if ((double) this.command * (double) this.prevCommand < 0.0)
           this.prevCommand = Mathf.Sign(this.command) * Mathf.Abs(this.prevCommand);
         this.command = Mathf.MoveTowards(this.prevCommand, this.command, this.slewRateLimit * Time.fixedDeltaTime);
-        if ((double) Mathf.Abs(num2) < 5.0)
+        if (Mathf.Abs(positionError) < 5f)
         {
           this.prevCommand = 0.0f;
           this.binderChannel.Command = 0;
@@ -274,13 +274,13 @@ public class RobotMotor : PositionedDevice
         }
         break;
       case TBinderMotorMode.eRunAtSpeed:
-        float setPoint2 = (float) this.binderChannel.SetPoint;
-        float num4 = encoder != null ? (float) encoder.Velocity.Value : this.Velocity;
-        float num5 = setPoint2 - num4;
-        this.accumError += num5 * Time.fixedDeltaTime;
-        if ((double) Mathf.Abs(this.kP * this.accumError) > 1.0)
+        float targetSpeed = (float) this.binderChannel.SetPoint;
+        float speed = encoder != null ? (float) encoder.Velocity.Value : this.Velocity;
+        float speedError = targetSpeed - speed;
+        this.accumError += speedError * Time.fixedDeltaTime;
+        if (Mathf.Abs(this.kP * this.accumError) > 1f)
           this.accumError = Mathf.Sign(this.accumError) / this.kP;
-        this.P = this.kD * num5;
+        this.P = this.kD * speedError;
         this.I = this.kP * this.accumError;
         this.command = this.P + this.I;
         this.command = Mathf.Clamp(this.command, (float) -Mathf.Abs(this.binderChannel.Command) / (float) sbyte.MaxValue, (float) Mathf.Abs(this.binderChannel.Command) / (float) sbyte.MaxValue);
@@ -295,26 +295,26 @@ public class RobotMotor : PositionedDevice
         }
         break;
       case TBinderMotorMode.eFollow:
-        if (!((UnityEngine.Object) this.master != (UnityEngine.Object) null) || this.master.binderChannel.ChannelIndex != this.binderChannel.SetPoint)
+        if (this.master == null || this.master.binderChannel.ChannelIndex != this.binderChannel.SetPoint)
         {
-          this.master = Enumerable.FirstOrDefault<RobotMotor>(((IEnumerable<RobotMotor>) this.transform.root.FindComponentsInDescendents<RobotMotor>((Func<RobotMotor, bool>) (m => m.binderChannel != null && m.binderChannel.ChannelIndex == this.binderChannel.SetPoint))));
-          if ((UnityEngine.Object) this.master == (UnityEngine.Object) null)
+          this.master = this.transform.root.FindComponentsInDescendents<RobotMotor>(m => m.binderChannel != null && m.binderChannel.ChannelIndex == this.binderChannel.SetPoint).FirstOrDefault();
+          if (this.master == null)
           {
-            Debug.LogWarning((object) ("Could not find master motor on channel " + (object) this.binderChannel.SetPoint));
+            Debug.LogWarning("Could not find master motor on channel " + this.binderChannel.SetPoint);
             this.binderChannel.Command = 0;
             this.binderChannel.Mode = TBinderMotorMode.eMotorPower;
             this.command = 0.0f;
             break;
           }
         }
-        BinderData.Encoder encoder1 = this.master.binderChannel.Encoder;
-        if (encoder != null && encoder1 != null)
+        BinderData.Encoder masterEncoder = this.master.binderChannel.Encoder;
+        if (encoder != null && masterEncoder != null)
         {
-          float num6 = (float) encoder1.Velocity.Value * (float) this.binderChannel.Command / 100f;
-          float num7 = (float) encoder.Velocity.Value;
-          float num8 = num6 - num7;
-          this.accumError += num8 * Time.fixedDeltaTime;
-          this.P = this.kD * num8;
+          float targetVelocity = (float) masterEncoder.Velocity.Value * (float) this.binderChannel.Command / 100f;
+          float velocity = (float) encoder.Velocity.Value;
+          float velocityError = targetVelocity - velocity;
+          this.accumError += velocityError * Time.fixedDeltaTime;
+          this.P = this.kD * velocityError;
           this.I = this.kP * this.accumError;
         }
         else
@@ -323,8 +323,8 @@ public class RobotMotor : PositionedDevice
           this.I = 0.0f;
           this.accumError = 0.0f;
         }
-        float num9 = float.IsNaN(this.master.command) ? 0.0f : this.master.command * (float) this.binderChannel.Command / 100f;
-        this.command = num9 + this.P + this.I;
+        float masterCommand = float.IsNaN(this.master.command) ? 0.0f : this.master.command * (float) this.binderChannel.Command / 100f;
+        this.command = masterCommand + this.P + this.I;
         break;
     }
     this.RunMotor(this.command);
@@ -337,10 +337,10 @@ public class RobotMotor : PositionedDevice
       return;
     command = Mathf.Clamp(command, -1f, 1f);
     this.command = command;
-    float speed = Mathf.Sign(command) * ((IEnumerable<RobotJoint>) this.drivenJoints).Average<RobotJoint>((Func<RobotJoint, float>) (j => j.Velocity));
+    float speed = Mathf.Sign(command) * this.drivenJoints.Average(j => j.Velocity);
     float torque = command * this.maxTorque * Mathf.Clamp(Mathf.Abs((float) (1.0 - (double) speed / (double) this.maxSpeed)), 0.01f, 1f);
-    float speed1 = this.maxSpeed * Mathf.Abs(command);
-    this.RunMotor(speed1, torque);
+    float targetSpeed = this.maxSpeed * Mathf.Abs(command);
+    this.RunMotor(targetSpeed, torque);
   }
 
   protected void RunMotor(float speed, float torque)
@@ -357,7 +357,7 @@ public class RobotMotor : PositionedDevice
   {
     get
     {
-      return ((IEnumerable<RobotJoint>) this.drivenJoints).Any<RobotJoint>() ? ((IEnumerable<RobotJoint>) this.drivenJoints).First<RobotJoint>().Position / this.calculateWithGears(this.gears, true) : 0.0f;
+      return this.drivenJoints.Any() ? this.drivenJoints.First().Position / this.calculateWithGears(this.gears, true) : 0.0f;
     }
     set
     {
@@ -369,7 +369,7 @@ public class RobotMotor : PositionedDevice
   {
     get
     {
-      return ((IEnumerable<RobotJoint>) this.drivenJoints).Average<RobotJoint>((Func<RobotJoint, float>) (j => j.Velocity)) / this.calculateWithGears(this.gears, true);
+      return this.drivenJoints.Average(j => j.Velocity) / this.calculateWithGears(this.gears, true);
     }
     set
     {
@@ -379,30 +379,30 @@ public class RobotMotor : PositionedDevice
 
   private float calculateWithGears(List<RobotMotor.Gear> gears, bool needSpeed)
   {
-    float num = 1f;
-    bool flag = true;
+    float ratio = 1f;
+    bool multiply = true;
     foreach (RobotMotor.Gear gear in gears)
     {
-      if (flag)
+      if (multiply)
       {
-        num *= (float) gear;
-        flag = false;
+        ratio *= (float) gear;
+        multiply = false;
       }
       else
       {
-        num /= (float) gear;
-        flag = true;
+        ratio /= (float) gear;
+        multiply = true;
       }
     }
     if (gears.Count % 2 == 1)
     {
-      num *= 0.00052916666f;
+      ratio *= 0.00052916666f;
       if (needSpeed)
-        num *= Mathf.Deg2Rad;
+        ratio *= Mathf.Deg2Rad;
     }
     if (!needSpeed)
-      num = 1f / num;
-    return num;
+      ratio = 1f / ratio;
+    return ratio;
   }
 
   public enum MotorType
