@@ -16,28 +16,28 @@ public abstract class RobotSensor : RobotDevice
     RobotInfo.Sensor sensor = ExtensionsForNamedEntity.Lookup<RobotInfo.Sensor>(RobotInfo.current.sensors, this.name);
     if (sensor == null)
     {
-      Debug.LogWarning((object) ("Could not find configuration for sensor " + this.name));
+      Debug.LogWarning("Could not find configuration for sensor " + this.name);
       this.enabled = false;
     }
     else
     {
-      RobotInfo.Device.Connection connection = Enumerable.FirstOrDefault<RobotInfo.Device.Connection>(Enumerable.Where<RobotInfo.Device.Connection>((IEnumerable<RobotInfo.Device.Connection>) sensor.connections, (Func<RobotInfo.Device.Connection, bool>) (c => c.platform == PlatformInfo.current.id)));
+      RobotInfo.Device.Connection connection = sensor.connections.Where(c => c.platform == PlatformInfo.current.id).FirstOrDefault();
       if (connection == null)
       {
-        Debug.LogWarning((object) ("No active connection under current platform for sensor " + this.name));
+        Debug.LogWarning("No active connection under current platform for sensor " + this.name);
         this.enabled = false;
       }
       else
       {
-        PlatformInfo.Port port = ExtensionsForNamedEntity.Lookup<PlatformInfo.Port>(Enumerable.Where<PlatformInfo.Port>((IEnumerable<PlatformInfo.Port>) PlatformInfo.current.ports, (Func<PlatformInfo.Port, bool>) (p => p.type == RobotInfo.Device.Type.sensor)), connection.port);
-        int index = port == null ? -1 : port.binderChannel;
-        if (index < 0)
+        PlatformInfo.Port port = PlatformInfo.current.ports.Where(p => p.type == RobotInfo.Device.Type.sensor).Lookup(connection.port);
+        int channelIndex = port == null ? -1 : port.binderChannel;
+        if (channelIndex < 0)
         {
-          Debug.LogWarning((object) ("No associated Binder channel for sensor " + this.name));
+          Debug.LogWarning("No associated Binder channel for sensor " + this.name);
           this.enabled = false;
         }
         else
-          this.Init(index);
+          this.Init(channelIndex);
       }
     }
   }
