@@ -13,7 +13,7 @@ public class RobotEncoder : DifferentialSensor
   {
     get
     {
-      return (BinderData.Sensor) this.handler;
+      return this.handler;
     }
   }
 
@@ -54,7 +54,7 @@ public class RobotEncoder : DifferentialSensor
     if (binderChannel == null)
       return;
     binderChannel.EncoderChannel = this.handler.ChannelIndex;
-    Debug.Log((object) ("Associating motor " + this.measuredJoint.name + " on channel " + (object) binderChannel.ChannelIndex + " with encoder on channel " + (object) this.handler.ChannelIndex));
+    Debug.Log("Associating motor " + this.measuredJoint.name + " on channel " + binderChannel.ChannelIndex + " with encoder on channel " + this.handler.ChannelIndex);
   }
 
   protected override float GetAbsoluteMeasurement()

@@ -57,7 +57,7 @@ public abstract class RobotJoint : PositionedDevice, ComponentPuppet, ComponentS
       this.MoveToward(this.puppetCommand);
     this.targetSpeed /= this.speedDenom;
     this.targetSpeed = Mathf.Abs(this.targetSpeed);
-    if ((bool) ((UnityEngine.Object) this.inspector))
+    if (this.inspector)
     {
       this.inspector.targetSpeed = this.targetSpeed;
       this.inspector.torque = this.torque;
@@ -79,7 +79,7 @@ public abstract class RobotJoint : PositionedDevice, ComponentPuppet, ComponentS
   public object GetData()
   {
     this.puppetCommand = this.Position;
-    return (object) this.puppetCommand;
+    return this.puppetCommand;
   }
 
   public string GetDataName()

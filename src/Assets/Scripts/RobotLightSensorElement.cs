@@ -20,7 +20,7 @@ public class RobotLightSensorElement : RobotSensor
   {
     get
     {
-      return (BinderData.Sensor) this.handler;
+      return this.handler;
     }
   }
 
