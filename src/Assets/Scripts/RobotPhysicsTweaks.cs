@@ -7,13 +7,12 @@ public class RobotPhysicsTweaks : MonoBehaviour
 
   private void Reset()
   {
-    Vector3 vector3 = this.transform.InverseTransformPoint(this.GetComponent<RobotControl>().CalculateBounds().center);
-    this.centerOfMass = vector3;
+    this.centerOfMass = this.transform.InverseTransformPoint(this.GetComponent<RobotControl>().CalculateBounds().center);
   }
 
   private void Awake()
   {
-    Debug.Log((object) ("RobotPhysicsTweaks active on " + this.gameObject.name));
+    Debug.Log("RobotPhysicsTweaks active on " + this.gameObject.name);
     this.rigidbody.centerOfMass = this.centerOfMass;
   }
 
@@ -22,7 +21,7 @@ public class RobotPhysicsTweaks : MonoBehaviour
     if (!this.enabled)
       return;
     Gizmos.color = Color.yellow;
-    Vector3 vector3 = !Application.isPlaying ? this.centerOfMass : this.rigidbody.centerOfMass;
-    Gizmos.DrawCube(this.transform.position + this.transform.TransformDirection(vector3), Vector3.one * 0.02f);
+    Vector3 center = !Application.isPlaying ? this.centerOfMass : this.rigidbody.centerOfMass;
+    Gizmos.DrawCube(this.transform.position + this.transform.TransformDirection(center), Vector3.one * 0.02f);
   }
 }
