@@ -103,7 +103,7 @@ namespace Filters {
             var last = new KeyValuePair<double, double>(time-duration, init);
             foreach (KeyValuePair<double, double> kv in points) {
                 double avg = (last.Value + kv.Value) / 2d;
-                sum += (double)avg * (kv.Key - last.Key);
+                sum += avg * (kv.Key - last.Key);
                 last = kv;
             }
             sum += last.Value * (time - last.Key);
