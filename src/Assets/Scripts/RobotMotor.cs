@@ -39,7 +39,7 @@ public class RobotMotor : PositionedDevice
 
   protected void Awake()
   {
-    RobotInfo.Motor motor = ExtensionsForNamedEntity.Lookup<RobotInfo.Motor>(RobotInfo.current.motors, this.name);
+    RobotInfo.Motor motor = RobotInfo.current.motors.Lookup(this.name);
     if (motor == null)
     {
       Debug.LogWarning("Could not find configuration for motor " + this.name);

@@ -13,7 +13,7 @@ public abstract class RobotSensor : RobotDevice
 
   protected void Awake()
   {
-    RobotInfo.Sensor sensor = ExtensionsForNamedEntity.Lookup<RobotInfo.Sensor>(RobotInfo.current.sensors, this.name);
+    RobotInfo.Sensor sensor = RobotInfo.current.sensors.Lookup(this.name);
     if (sensor == null)
     {
       Debug.LogWarning("Could not find configuration for sensor " + this.name);
