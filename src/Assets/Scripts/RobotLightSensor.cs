@@ -26,7 +26,7 @@ public class RobotLightSensor : RobotDevice
 
   private void Start()
   {
-    this.tex2D = new Texture2D(Mathf.CeilToInt((float) RobotLightSensor.cameraResolution.width * this.camera.rect.width), Mathf.CeilToInt((float) RobotLightSensor.cameraResolution.height * this.camera.rect.height));
+    this.tex2D = new Texture2D(Mathf.CeilToInt(RobotLightSensor.cameraResolution.width * this.camera.rect.width), Mathf.CeilToInt(RobotLightSensor.cameraResolution.height * this.camera.rect.height));
   }
 
   private void Reset()

@@ -231,8 +231,8 @@ public class RobotMotor : PositionedDevice
   {
     if (this.binderChannel == null)
       return;
-    this.command = (float) this.binderChannel.Command;
-    this.command = Mathf.Clamp(this.command / (float) sbyte.MaxValue, -1f, 1f);
+    this.command = this.binderChannel.Command;
+    this.command = Mathf.Clamp(this.command / sbyte.MaxValue, -1f, 1f);
     BinderData.Encoder encoder = this.binderChannel.Encoder;
     this.P = float.NaN;
     this.I = float.NaN;
@@ -348,7 +348,7 @@ public class RobotMotor : PositionedDevice
     if (this.drivenJoints.Length == 0)
       return;
     ++this.numCommands;
-    torque /= (float) this.drivenJoints.Length;
+    torque /= this.drivenJoints.Length;
     foreach (RobotJoint drivenJoint in this.drivenJoints)
       drivenJoint.DriveJoint(torque, speed);
   }
