@@ -23,13 +23,13 @@ public class Potentiometer : RobotSensor {
     }
 
     protected override void RunSensor() {
-        float i;
+        float angle;
         if (measuredJoint.Position >= zeroPoint)
-            i = measuredJoint.Position;
+            angle = measuredJoint.Position;
         else
-            i = measuredJoint.Position + 360;
-        i -= zeroPoint;
-        i *= scale;
-        handler.Value = Mathf.RoundToInt(i);      
+            angle = measuredJoint.Position + 360;
+        angle -= zeroPoint;
+        angle *= scale;
+        handler.Value = Mathf.RoundToInt(angle);      
     }
 }
