@@ -54,7 +54,7 @@ public abstract class DifferentialSensor : RobotSensor {
         }
 
         filter.push(hwdelta);
-        ((BinderData.DifferentialSensor)Handler).Rate.Value = (int)Mathf.RoundToInt((float)filter.get());
+        ((BinderData.DifferentialSensor)Handler).Rate.Value = Mathf.RoundToInt((float)filter.get());
     }
 
     protected abstract float hardwareScale { get; }

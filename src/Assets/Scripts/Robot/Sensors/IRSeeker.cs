@@ -52,7 +52,7 @@ public class IRSeeker : RobotSensor {
 			else {
 				seenBeacons.Add(new[] { transform.position, source.transform.position });
 
-				var proximity = Mathf.Lerp(1, 0, Math2.Square((float) distance / maxDistance));
+				var proximity = Mathf.Lerp(1, 0, Math2.Square(distance / maxDistance));
 				for (var i = 0; i < numDirections; i++) {
 					var bearing = fieldOfView * ((i + 0.5f) / numDirections - 0.5f);
 					strengths[i] += Mathf.Lerp(proximity, 0, Mathf.Abs(bearing - angle) / bleedAngle);

@@ -23,10 +23,10 @@ public class RGB_LED : RobotSensor
     
     protected override void RunSensor(){
         try {
-            ledRenderer.materials[materialIndex].color = Color.Lerp((Color)
+            ledRenderer.materials[materialIndex].color = Color.Lerp(
                                                                     new Color32((byte) handler.Red.Value,
                                                                             (byte) handler.Green.Value,
-                                                                            (byte) handler.Blue.Value, (byte) (255)), 
+                                                                            (byte) handler.Blue.Value, 255), 
                                                                     new Color(0.75f, 0.75f, 0.75f), 0.5f);
         }
         catch (BinderException e) {
