@@ -199,9 +199,9 @@ public class Toolkit : MonoBehaviour
                         if (tapeCount > MaxWayPointsCount - 1)
                             return;
                         
-                        GameObject obj = Instantiate(WayPointPrefab, TargetPoint, Quaternion.identity) as GameObject;
-                        obj.transform.parent = WayPointsRoot;
-                        GlobalVarsMeasurementToolKit._lstWaypoints.Add(obj);
+                        GameObject wayPoint = Instantiate(WayPointPrefab, TargetPoint, Quaternion.identity) as GameObject;
+                        wayPoint.transform.parent = WayPointsRoot;
+                        GlobalVarsMeasurementToolKit._lstWaypoints.Add(wayPoint);
 
                         GameObject lineObject = Instantiate(LineSegPrefab) as GameObject;
                         lr = lineObject.GetComponent<LineRenderer>();
@@ -222,7 +222,7 @@ public class Toolkit : MonoBehaviour
                         label.GetComponent<GUIText>().text = string.Empty; 
                         label.GetComponent<GUIText>().material.color = listColor[userMaxIndex % MaxWayPointsCount % listColor.Count];
                         label.GetComponent<ObjectLabel>().cameraToUse = cam;
-                        label.GetComponent<ObjectLabel>().target = obj.transform;
+                        label.GetComponent<ObjectLabel>().target = wayPoint.transform;
                         label.transform.parent = LabelsRoot;
 
 
@@ -325,9 +325,9 @@ public class Toolkit : MonoBehaviour
         //DEstroy all remaining waypoints objects
         if (GlobalVarsMeasurementToolKit._lstWaypoints.Count > 0)
         {
-            foreach (GameObject obj in GlobalVarsMeasurementToolKit._lstWaypoints)
+            foreach (GameObject wayPoint in GlobalVarsMeasurementToolKit._lstWaypoints)
             {
-                Destroy(obj);
+                Destroy(wayPoint);
             }
         }
 
@@ -522,19 +522,19 @@ public class Toolkit : MonoBehaviour
                  arePointsMaxedOut =true;
             }
 
-            Vector3 headingDir = tp.EndPoint.transform.position - tp.StartPoint.transform.position;
+            Vector3 tapeDir = tp.EndPoint.transform.position - tp.StartPoint.transform.position;
 
             if (tp.Index == minIndex || tp.Type == TapeType.GOAL)
             {
-                angle = Measurements.AngleWithDirection(Headingdir, headingDir, robot.up);
+                angle = Measurements.AngleWithDirection(Headingdir, tapeDir, robot.up);
             }
             else if (tp.Index > minIndex) //multiple tape
             {
                 Tape prevTape = getTapeByTypeIndex(tp.Type, tp.Index - 1);
 
-                Vector3 OldheadingDir = prevTape.EndPoint.transform.position - prevTape.StartPoint.transform.position;
+                Vector3 prevTapeDir = prevTape.EndPoint.transform.position - prevTape.StartPoint.transform.position;
 
-                angle = Measurements.AngleWithDirection(OldheadingDir, headingDir, robot.up);
+                angle = Measurements.AngleWithDirection(prevTapeDir, tapeDir, robot.up);
             }
 
             angle = Mathf.Round(angle * 100) / 100;
