@@ -56,14 +56,14 @@ public class HoldObject : MonoBehaviour, ComponentPuppet, ComponentSerializer, I
         get { return holding == null ? new Rigidbody[0] : new []{holding}; }
     }
 	
-	protected virtual bool HoldRequirement(Rigidbody obj) {
-		if (!obj.CompareTag("Grabbable")) {
+	protected virtual bool HoldRequirement(Rigidbody body) {
+		if (!body.CompareTag("Grabbable")) {
 			return false;
 		}
 		return true;
 	}
 	
-	protected virtual bool HoldCondition(Rigidbody obj) {
+	protected virtual bool HoldCondition(Rigidbody body) {
 		return true;
 	}
 	
