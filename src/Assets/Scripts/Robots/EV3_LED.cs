@@ -23,8 +23,8 @@ public class EV3_LED : MonoBehaviour
 	private bool startedRunning;
 	
 	//show lights effects
-	private bool pulseFactor;
-	private bool flashFactor;
+	private bool isPulsing;
+	private bool isFlashing;
 	/// <summary>
 	/// awake
 	/// set up the var as state
@@ -98,12 +98,12 @@ public class EV3_LED : MonoBehaviour
 
                 
                 
-                if (flashFactor == false)
+                if (isFlashing == false)
                 {
                     StartCoroutine(FlashColor(Color.green));
 
                 }
-                flashFactor = true;
+                isFlashing = true;
 				break;
 
 
@@ -114,22 +114,22 @@ public class EV3_LED : MonoBehaviour
 
 
 
-                if (flashFactor == false)
+                if (isFlashing == false)
                 {
                     StartCoroutine(FlashColor(Color.red));
 
                 }
-                flashFactor = true;
+                isFlashing = true;
                 break;
             case 6:
 
 
-                if (flashFactor == false)
+                if (isFlashing == false)
                 {
                     StartCoroutine(FlashColor(orange));
 
                 }
-                flashFactor = true;
+                isFlashing = true;
 
                 break;
 
@@ -137,34 +137,34 @@ public class EV3_LED : MonoBehaviour
 
 
 
-                if (pulseFactor == false)
+                if (isPulsing == false)
                 {
                     StartCoroutine(PulseColor(Color.green));
 
                 }
-                pulseFactor = true;
+                isPulsing = true;
                 break;
             case 8:
 
 
 
 
-                if (pulseFactor == false)
+                if (isPulsing == false)
                 {
                     StartCoroutine(PulseColor(Color.red));
 
                 }
-                pulseFactor = true;
+                isPulsing = true;
 
                 break;
             case 9:
 
-                if (pulseFactor == false)
+                if (isPulsing == false)
                 {
                     StartCoroutine(PulseColor(orange));
 
                 }
-                pulseFactor = true;
+                isPulsing = true;
 
                 break;
 			default:break;
@@ -181,7 +181,7 @@ public class EV3_LED : MonoBehaviour
         ledRenderer.materials[0].color = Color.grey;
         yield return new WaitForSeconds(0.3f);
         //we are done with this color effect
-        flashFactor = false;
+        isFlashing = false;
 	
 	}
     
@@ -196,7 +196,7 @@ public class EV3_LED : MonoBehaviour
         ledRenderer.materials[0].color = Color.grey;
 		yield return new WaitForSeconds(0.5f);
         //we are done with this color effect
-        pulseFactor = false;
+        isPulsing = false;
 	
 	}
 }
