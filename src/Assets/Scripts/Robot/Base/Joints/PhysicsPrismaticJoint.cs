@@ -26,18 +26,18 @@ public class PhysicsPrismaticJoint : RobotJoint {
 	
 	private void OnEnable() {
 		lastPos = Vector3.Dot(transform.localPosition - neutralPosition, Axis);
-		var j = GetComponent<ConfigurableJoint>().xDrive; // Turn on joint drive
-		j.mode = JointDriveMode.Velocity;
-		GetComponent<ConfigurableJoint>().xDrive = j;
+		var drive = GetComponent<ConfigurableJoint>().xDrive; // Turn on joint drive
+		drive.mode = JointDriveMode.Velocity;
+		GetComponent<ConfigurableJoint>().xDrive = drive;
 	}
 	
 	private void OnDisable() {
 		RunJoint(0, 0);
 
 		if (freeSpin) {
-			var j = GetComponent<ConfigurableJoint>().xDrive; // Turn off joint drive
-			j.mode = JointDriveMode.None;
-			GetComponent<ConfigurableJoint>().xDrive = j;
+			var drive = GetComponent<ConfigurableJoint>().xDrive; // Turn off joint drive
+			drive.mode = JointDriveMode.None;
+			GetComponent<ConfigurableJoint>().xDrive = drive;
 		}
 		if(!rigidbody.isKinematic){
 			rigidbody.velocity = Vector3.zero;
