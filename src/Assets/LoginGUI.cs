@@ -74,21 +74,21 @@ public class LoginGUI : MonoBehaviour
 			break;
 		case Window.CS2NLogin:
 			GUI.skin = skinCS2N;
-			int id = GUIUtility.GetControlID(FocusType.Passive);
-            GUI.Window(id, new Rect(100, 150, 600, 300), DoCS2NLoginWindow, string.Empty);
-			GUI.FocusWindow(id);
+			int cs2nWindowId = GUIUtility.GetControlID(FocusType.Passive);
+            GUI.Window(cs2nWindowId, new Rect(100, 150, 600, 300), DoCS2NLoginWindow, string.Empty);
+			GUI.FocusWindow(cs2nWindowId);
 			break;
 		case Window.LocalLogin:
 			GUI.skin = skinLocal;
-			int id2 = GUIUtility.GetControlID(FocusType.Passive);
-            GUI.Window(id2, new Rect(100, 150, 600, 300), DoLocalLoginWindow, string.Empty);
-			GUI.FocusWindow(id2);
+			int localWindowId = GUIUtility.GetControlID(FocusType.Passive);
+            GUI.Window(localWindowId, new Rect(100, 150, 600, 300), DoLocalLoginWindow, string.Empty);
+			GUI.FocusWindow(localWindowId);
 			break;
 		case Window.LocalNewUser:
 			GUI.skin = skinLocal;
-			int id3 = GUIUtility.GetControlID(FocusType.Passive);
-            GUI.Window(id3, new Rect(100, 150, 600, 300), DoNewUserWindow, string.Empty);
-			GUI.FocusWindow(id3);
+			int newUserWindowId = GUIUtility.GetControlID(FocusType.Passive);
+            GUI.Window(newUserWindowId, new Rect(100, 150, 600, 300), DoNewUserWindow, string.Empty);
+			GUI.FocusWindow(newUserWindowId);
 			break;
 		}
 	}
@@ -326,8 +326,8 @@ public class LoginGUI : MonoBehaviour
 				case LoginResult.SUCCESS:
 					Debug.Log ("New User Created");
 					Session.current = session;
-					Session.current.Login(username, password, success => {
-						if (success == LoginResult.SUCCESS) {
+					Session.current.Login(username, password, loginResult => {
+						if (loginResult == LoginResult.SUCCESS) {
 							if (CredsStore.remember) {
 								CredsStore.username = username;
 								CredsStore.password = password;
@@ -337,7 +337,7 @@ public class LoginGUI : MonoBehaviour
 							activeWindow = Window.None;
 							PlayerPrefs.SetInt("ActiveLoginTab", (int)Window.LocalLogin);
 						} else {
-							Debug.Log("Login Unsuccessful after creating local user: " + Enum.GetName(typeof(LoginResult), success));
+							Debug.Log("Login Unsuccessful after creating local user: " + Enum.GetName(typeof(LoginResult), loginResult));
 							local_message = "Could not login with the newly created user account. Please try again";
 							Session.current = new NullSession();
 						}
