@@ -66,9 +66,9 @@ public class BadgeNotifier : MonoBehaviour
 				if (motivation_achievement.GetOrdinal() >= 4) {
 					// if there isn't enough room left to show all 4, cap the number we show
 					if (motivation_achievement.GetOrdinal() < count) {
-						achievements = achievements.Skip((int)motivation_achievement.GetOrdinal()-4+1).Take(4);
+						achievements = achievements.Skip(motivation_achievement.GetOrdinal()-4+1).Take(4);
 					} else {
-						achievements = achievements.Skip((int)motivation_achievement.GetOrdinal()-4);
+						achievements = achievements.Skip(motivation_achievement.GetOrdinal()-4);
 					}
 				}
 				count = 4;
@@ -134,10 +134,10 @@ public class BadgeNotifier : MonoBehaviour
 			if (movie == null) {
 				movie = (MovieTexture)Resources.Load(((ResourceImage)mastery_achievement.icon).src, typeof(MovieTexture));
 				movie.loop = false;
-				AudioSource A = GameObject.Find("Camera").GetComponent<AudioSource>();
-				A.clip = movie.audioClip;
+				AudioSource cameraAudio = GameObject.Find("Camera").GetComponent<AudioSource>();
+				cameraAudio.clip = movie.audioClip;
 				movie.Play();
-				A.Play();
+				cameraAudio.Play();
 			}
 
 			if (movie.isPlaying) {
