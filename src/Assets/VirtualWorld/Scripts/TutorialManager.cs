@@ -22,7 +22,7 @@ public class TutorialManager : MonoBehaviour
 	public GUIStyle tButtonStyleActive;
 	public int tutorialIndex = 0;
 	public Texture2D[] tutorials;
-	private bool switchTemp = true;
+	private bool pageChanged = true;
 	private bool disableNext = false;
 	private bool disableBack = true;
 	public float fixedNavSpace;
@@ -61,7 +61,7 @@ public class TutorialManager : MonoBehaviour
 		GUILayout.BeginArea(tButtonRect);
 		if (!show)
 		{
-			if (GUILayout.Button(GUIContent.none, (tButtonStyle)))
+			if (GUILayout.Button(GUIContent.none, tButtonStyle))
 			{
 				show = true;
 				isActive = true;
@@ -69,7 +69,7 @@ public class TutorialManager : MonoBehaviour
 		}
 		else
 		{
-			if (GUILayout.Button(GUIContent.none, (tButtonStyleActive)))
+			if (GUILayout.Button(GUIContent.none, tButtonStyleActive))
 			{
 				show = false;
 				isActive = false;
@@ -102,19 +102,19 @@ public class TutorialManager : MonoBehaviour
 			disableBack = false;
 		}
 
-		if (switchTemp)
+		if (pageChanged)
 		{
 			TutorialwindowAreaStyle.normal.background = tutorials[tutorialIndex];
-			switchTemp = false;
+			pageChanged = false;
 		}
 	}
 	
-	private void DrawTutorialWindow(int ind)
+	private void DrawTutorialWindow(int windowID)
 	{
 		GUILayout.BeginArea(TutorialWindowAreaRect, TutorialwindowAreaStyle);
 			
 		GUILayout.BeginArea(CloseButtonRect);
-		if (GUILayout.Button(GUIContent.none, ((CloseButton))))
+		if (GUILayout.Button(GUIContent.none, CloseButton))
 		{
 			isActive = false;
 			show = false;
@@ -127,30 +127,30 @@ public class TutorialManager : MonoBehaviour
 
 		if (!disableBack)
 		{
-			if (GUILayout.Button(GUIContent.none, ((TutorialBtnPrev))))
+			if (GUILayout.Button(GUIContent.none, TutorialBtnPrev))
 			{
 				tutorialIndex--;
-				switchTemp = true;
+				pageChanged = true;
 			}
 		}
 		else
 		{
-			if (GUILayout.Button(GUIContent.none, ((TutorialBtnPrev_Disabled))))
+			if (GUILayout.Button(GUIContent.none, TutorialBtnPrev_Disabled))
 			{
 			}
 		}
 
 		if (!disableNext)
 		{
-			if (GUILayout.Button(GUIContent.none, ((TutorialBtnNext))))
+			if (GUILayout.Button(GUIContent.none, TutorialBtnNext))
 			{
 				tutorialIndex++;
-				switchTemp = true;
+				pageChanged = true;
 			}
 		}
 		else
 		{
-			if (GUILayout.Button(GUIContent.none, ((TutorialBtnNext_Disabled))))
+			if (GUILayout.Button(GUIContent.none, TutorialBtnNext_Disabled))
 			{
 			}
 		}
