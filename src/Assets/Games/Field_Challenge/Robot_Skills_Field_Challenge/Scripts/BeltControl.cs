@@ -13,7 +13,7 @@ public class BeltControl : MonoBehaviour
 	bool isStopping;
 	bool slowDown;
 	bool manualSet;
-	string tempColor;
+	string ledColor;
 	float direction;
 	Transform robot;
 	bool test;
@@ -76,7 +76,7 @@ public class BeltControl : MonoBehaviour
 
 		if(!isStopped && !setTargetOnce)
 		{
-			tempColor = currentColor.SendColor();
+			ledColor = currentColor.SendColor();
 			foreach (Transform target in stopZones)
 			{
 				if(currentStopZoneID < 6)
@@ -101,8 +101,8 @@ public class BeltControl : MonoBehaviour
 
 		}
 
-		tempColor = currentColor.SendColor();
-		switch (tempColor)
+		ledColor = currentColor.SendColor();
+		switch (ledColor)
 		{
 		    case "orange":
 				manualSet = false;

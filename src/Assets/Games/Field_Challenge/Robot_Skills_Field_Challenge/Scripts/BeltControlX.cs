@@ -183,19 +183,19 @@ public class BeltControlX : MonoBehaviour
 		}
 	}
 
-	void SetDestination(int x)
+	void SetDestination(int stopZoneIndex)
 	{
 		foreach (Transform target in stopZones)
 		{
 			target.active = false;
 		}
-		stopZones[x].active = true;
+		stopZones[stopZoneIndex].active = true;
 
 
 
-		if(x < 6)
+		if(stopZoneIndex < 6)
 		{
-			robotStopZone = stopZones[x].GetComponent<StopZone>().stopZone;
+			robotStopZone = stopZones[stopZoneIndex].GetComponent<StopZone>().stopZone;
 			if(!robotStopZone)
 			{
 				if(FindObjectsOfType(typeof(BeltLogicHandler)).Cast<BeltLogicHandler>().All(a => !a.robotInside))

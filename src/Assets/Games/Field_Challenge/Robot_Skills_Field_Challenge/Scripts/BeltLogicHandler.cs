@@ -36,9 +36,9 @@ public class BeltLogicHandler : RobotCollisionBehaviour
 		{
 			OnRobotLoaded(cm.currentRobot.transform);
 		}
-		foreach (string test in stopPadColors)
+		foreach (string color in stopPadColors)
 		{
-			colorList.Add(test);
+			colorList.Add(color);
 		}
 	}
 
