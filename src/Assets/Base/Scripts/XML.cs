@@ -35,7 +35,7 @@ public class LevelInfo : NamedEntity
 
 			if (_current == null && product != null)
 			{
-                current = ExtensionsForNamedEntity.Lookup(product.levels, PlayerPrefs.GetString(product.name + " Selected Level"));
+                current = product.levels.Lookup(PlayerPrefs.GetString(product.name + " Selected Level"));
 				if (_current == null)
 				{
 					_current = product.levels.FirstOrDefault();
