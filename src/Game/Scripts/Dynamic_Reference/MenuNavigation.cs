@@ -73,10 +73,10 @@ public class MenuNavigation : MonoBehaviour
 		GUILayout.BeginVertical ();	//	Title, L-R area;
 		GUILayout.Space (10);		//	Spacing between title and L-R area;
 		GUILayout.BeginHorizontal ();	//	L-R area;
-		int i = 0;
+		int row = 0;
 		for(int a=0 ; a<_AchievementsToShow.Count ; a++)
 		{
-			if(a==5*i)	
+			if(a==5*row)	
 			{
 				GUILayout.EndHorizontal ();
 				if(a!=0) GUILayout.Space (linespace);
@@ -86,8 +86,8 @@ public class MenuNavigation : MonoBehaviour
 			BadgeStyleCopy.normal.background = _AchievementsToShow[a].icon.GetImage();
 			string text = _AchievementsToShow[a].name.Trim();
 			GUILayout.Label(text,BadgeStyleCopy);
-			if(a+1<_AchievementsToShow.Count && a+1!=5*i) GUILayout.Label(string.Empty, DiamondStyle);
-			if(a==5*i) i++ ;
+			if(a+1<_AchievementsToShow.Count && a+1!=5*row) GUILayout.Label(string.Empty, DiamondStyle);
+			if(a==5*row) row++ ;
 		}
 		GUILayout.EndHorizontal ();
 		GUILayout.EndVertical ();
