@@ -70,8 +70,8 @@ public class SwitchCamera : MonoBehaviour
 
     // Reset down so it doesn't swing around.
     this.SetCameraOffsets(
-      (Vector3)RobotInfo.current.levelsettings.camera.cameraoffset, 
-      (Vector3)RobotInfo.current.levelsettings.camera.lookoffset);
+      RobotInfo.current.levelsettings.camera.cameraoffset, 
+      RobotInfo.current.levelsettings.camera.lookoffset);
     this.SpringFollowCameraScript.ResetPosition();
   }
 
