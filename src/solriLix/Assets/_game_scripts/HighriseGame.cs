@@ -225,11 +225,11 @@ public class HighriseGame : MonoBehaviour {
 			GUI.Label (scoreRect, score.ToString (), scoreStyle);
 			// +2f frames for grace period to calculation
 			float time=matchTime + (2f*Time.deltaTime);
-			int totalTime = Mathf.FloorToInt(time / matchDuration), 
+			int minutes = Mathf.FloorToInt(time / matchDuration), 
 				seconds = Mathf.FloorToInt(time % matchDuration);
-			totalTime = totalTime < 0 ? 0 : totalTime;
+			minutes = minutes < 0 ? 0 : minutes;
 			seconds = seconds < 0 ? 0 : seconds;
-			GUI.Label(timerRect, string.Format("{0}:{1:D2}", totalTime, seconds), timerStyle);
+			GUI.Label(timerRect, string.Format("{0}:{1:D2}", minutes, seconds), timerStyle);
 
 		GUI.EndGroup ();
 
