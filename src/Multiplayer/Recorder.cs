@@ -21,13 +21,13 @@ public class Recorder : MonoBehaviour {
 	private static BinaryFormatter serializer = new BinaryFormatter();
 	
 	private void AddEntry() {
-		Hashtable ht = new Hashtable();
+		Hashtable entry = new Hashtable();
 		foreach (GameObjectSerializer go in sources) {
 			if (go.HasData()) {
-				ht.Add(go.GetDataName(), go.GetData());
+				entry.Add(go.GetDataName(), go.GetData());
 			}
 		}
-		recording.entries.Add(ht);
+		recording.entries.Add(entry);
 	}
 		
 	public void StartRecording() {
@@ -36,11 +36,11 @@ public class Recorder : MonoBehaviour {
 		}
 		record = true;
 		recording = new Recording{period = this.period};
-		Hashtable ht = new Hashtable();
+		Hashtable entry = new Hashtable();
 		foreach (GameObjectSerializer go in sources) {
-			ht.Add(go.GetDataName(), go.GetFullState());
+			entry.Add(go.GetDataName(), go.GetFullState());
 		}
-		recording.entries.Add(ht);
+		recording.entries.Add(entry);
 		InvokeRepeating("AddEntry", this.period, this.period);
 	}
 	
