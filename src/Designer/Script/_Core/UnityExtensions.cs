@@ -15,9 +15,9 @@ public static class UnityExtensions
 		return new Transform[] {tr}.Expand (DirectChildren);
 	}
 
-	public static Transform FindInChildren (this Transform go, string name)
+	public static Transform FindInChildren (this Transform tr, string name)
 	{
-		return go.FindAllInChildren (name).FirstOrDefault ();
+		return tr.FindAllInChildren (name).FirstOrDefault ();
 	}
 
 	public static IEnumerable<Transform> FindAllInChildren (this Transform tr, string name)
