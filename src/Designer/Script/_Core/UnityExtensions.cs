@@ -176,11 +176,11 @@ public static class UnityExtensions
 	
 	public static Bounds TransformBounds (this Transform transform, Bounds local)
 	{
-		Vector3 center = transform.TransformPoint (local.min);
-		Vector3 extents = transform.TransformPoint (local.max);
+		Vector3 minCorner = transform.TransformPoint (local.min);
+		Vector3 maxCorner = transform.TransformPoint (local.max);
 		
-		Bounds globalBounds = new Bounds (center, Vector3.zero);
-		globalBounds.Encapsulate (extents);
+		Bounds globalBounds = new Bounds (minCorner, Vector3.zero);
+		globalBounds.Encapsulate (maxCorner);
 		foreach (Vector3 corner in local.Corners ())
 			globalBounds.Encapsulate (transform.TransformPoint (corner));
 		
@@ -189,11 +189,11 @@ public static class UnityExtensions
 
 	public static Bounds InverseTransformBounds (this Transform transform, Bounds world)
 	{
-		Vector3 center = transform.InverseTransformPoint (world.min);
-		Vector3 extents = transform.InverseTransformPoint (world.max);
+		Vector3 minCorner = transform.InverseTransformPoint (world.min);
+		Vector3 maxCorner = transform.InverseTransformPoint (world.max);
 		
-		Bounds globalBounds = new Bounds (center, Vector3.zero);
-		globalBounds.Encapsulate (extents);
+		Bounds globalBounds = new Bounds (minCorner, Vector3.zero);
+		globalBounds.Encapsulate (maxCorner);
 		foreach (Vector3 corner in world.Corners ())
 			globalBounds.Encapsulate (transform.InverseTransformPoint (corner));
 		
