@@ -192,12 +192,12 @@ public static class UnityExtensions
 		Vector3 minCorner = transform.InverseTransformPoint (world.min);
 		Vector3 maxCorner = transform.InverseTransformPoint (world.max);
 		
-		Bounds globalBounds = new Bounds (minCorner, Vector3.zero);
-		globalBounds.Encapsulate (maxCorner);
+		Bounds localBounds = new Bounds (minCorner, Vector3.zero);
+		localBounds.Encapsulate (maxCorner);
 		foreach (Vector3 corner in world.Corners ())
-			globalBounds.Encapsulate (transform.InverseTransformPoint (corner));
+			localBounds.Encapsulate (transform.InverseTransformPoint (corner));
 		
-		return globalBounds;
+		return localBounds;
 	}
 
 	// The eight corners of a box, which a rotation can turn into any of its new extremes
